@@ -124,6 +124,10 @@ public partial class frmMain : Form
         {
             // Make sure the database is ready
             _databaseManager.InitializeDatabase();
+            // A logo kept beside an older copied-in database is moved into the current Branding
+            // folder once, and the path it ends up at is stored.
+            if (_databaseManager.LegacyMigrationPerformed)
+                _databaseManager.SetAppMetadata("BusinessLogoPath", BusinessBook.Data.BrandingStorage.MigrateLegacyBusinessLogo(_databaseManager.GetAppMetadata("BusinessLogoPath")));
 
             // Put the saved business name, logo and cover color into the app
             AppBranding.SetBusinessName(_databaseManager.GetAppMetadata("BusinessName"));

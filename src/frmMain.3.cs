@@ -441,7 +441,6 @@ public partial class frmMain
         txtBookSearch.Size = new Size(665, 23);
         txtBookSearch.Font = new Font("Segoe UI", 9F);
         txtBookSearch.BorderStyle = BorderStyle.FixedSingle;
-        txtBookSearch.PlaceholderText = "Ask the book in plain English...";
         // Pressing Enter runs the same search as the button. SuppressKeyPress keeps the key from
         // reaching the single-line text box, where it would otherwise sound the default beep.
         txtBookSearch.KeyDown += (_, e) =>

@@ -229,9 +229,9 @@ public partial class frmMain : Form
     /// </summary>
     private static Color AdjustBookCoverColor(Color color, float factor)
     {
-        int red = Math.Clamp((int)Math.Round(color.R * factor), 0, 255);
-        int green = Math.Clamp((int)Math.Round(color.G * factor), 0, 255);
-        int blue = Math.Clamp((int)Math.Round(color.B * factor), 0, 255);
+        int red = Math.Min(255, Math.Max(0, (int)Math.Round(color.R * factor)));
+        int green = Math.Min(255, Math.Max(0, (int)Math.Round(color.G * factor)));
+        int blue = Math.Min(255, Math.Max(0, (int)Math.Round(color.B * factor)));
         return Color.FromArgb(red, green, blue);
     }
     /// <summary>

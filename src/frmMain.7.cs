@@ -124,7 +124,7 @@ namespace BusinessBook
             string label = i < _reportChartLabels.Length ? _reportChartLabels[i] : string.Empty;
             // Labels longer than 12 characters are cut to their first 12 before being centred
             // under the slot.
-            if (label.Length > 12) label = label[..12];
+            if (label.Length > 12) label = label.Substring(0, 12);
             var labelSize = e.Graphics.MeasureString(label, small);
             e.Graphics.DrawString(label, small, text, plot.Left + i * slot + (slot - labelSize.Width) / 2, plot.Bottom + 4);
         }

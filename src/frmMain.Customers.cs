@@ -474,7 +474,7 @@ public partial class frmMain
 
             string current = string.Empty;
 
-            foreach (string word in paragraph.Split(' ', StringSplitOptions.RemoveEmptyEntries))
+            foreach (string word in paragraph.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
             {
                 if (current.Length > 0 && current.Length + 1 + word.Length > maxLineLength)
                 {

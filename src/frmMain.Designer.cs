@@ -199,7 +199,7 @@ partial class frmMain
     private readonly Button btnExportReport = new Button();
     private readonly DateTimePicker dtpReportFrom = new DateTimePicker();
     private readonly DateTimePicker dtpReportTo = new DateTimePicker();
-    private List<(string Label, string Value)> _currentReportRows = [];
+    private List<(string Measure, string Value)> _currentReportRows = [];
     private string _currentReportTitle = "Sales Summary";
     private string _currentReportHighlights = string.Empty;
 }

@@ -1920,7 +1920,7 @@ internal sealed class DatabaseManager
         // addresses and codes such as c0042 stay whole. Surrounding apostrophes are trimmed
         // afterwards.
         return System.Text.RegularExpressions.Regex.Matches(core,@"[a-z0-9@._'-]+")
-            .Select(m=>m.Value.Trim('\'', '"'))
+            .Cast<System.Text.RegularExpressions.Match>().Select(m=>m.Value.Trim('\'', '"'))
             .Where(w=>w.Length>1 && !SearchStopWords.Contains(w) && !SearchDomainWords.Contains(w))
             .Where(w=>!low || !(w is "low" or "short"))
             .Where(w=>!unpaid || !(w is "unpaid" or "payment" or "due" or "awaiting" or "pending" or "paid"))
