@@ -4,7 +4,7 @@
 # build fails or a test fails.
 set -euo pipefail
 cd "$(dirname "$0")/.."
-dotnet build BusinessBook.slnx -nologo -v q
+dotnet build BusinessBook.slnx -nologo -v q -clp:ErrorsOnly
 packages=$(dotnet nuget locals global-packages --list | sed 's/^global-packages: //')
 export XDG_DATA_HOME=$(mktemp -d)
 log=$(mktemp)
