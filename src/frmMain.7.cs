@@ -172,6 +172,8 @@ namespace BusinessBook
         {
             case "ORDERS":
                 ShowOrdersPage();
+                // Every order is listed, so a completed or cancelled one can be selected too.
+                ApplyOrderFilter("ALL");
                 SelectRowByTag(dgvOrders, recordId);
                 UpdateSelectedOrderDetails();
                 break;

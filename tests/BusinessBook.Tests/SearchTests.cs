@@ -30,7 +30,7 @@ public class SearchTests : BookTestBase
         var db = Get<DatabaseManager>(book, "_databaseManager");
         long customer = db.AddCustomer(new Customer { FullName = "Ana" });
         long menuItem = db.AddMenuItem(new MenuProduct { ItemName = "Cake", Price = 9m });
-        BusinessOrder Order(string payment) => new() { CustomerId = customer, OrderStatus = "New", PaymentStatus = payment, Total = 9m, Items = { new BusinessOrderItem { MenuItemId = menuItem, Quantity = 1 } } };
+        BusinessOrder Order(string payment) => new() { CustomerId = customer, OrderStatus = "Completed", PaymentStatus = payment, Total = 9m, Items = { new BusinessOrderItem { MenuItemId = menuItem, Quantity = 1 } } };
         db.AddOrder(Order("Paid in Full"));
         long unpaid = db.AddOrder(Order("Pending"));
         long flour = db.AddInventoryItem(new InventoryItem { ItemName = "Flour", QuantityOnHand = 2, ReorderLevel = 5 });
@@ -46,6 +46,7 @@ public class SearchTests : BookTestBase
 
         Call(book, "OpenSearchResult", db.SearchBusinessBook("unpaid orders").Results[0]);
 
+        // The completed order is listed although the page opens on Open orders.
         Assert.Equal("ORDERS", Get<string>(book, "_currentSection"));
         Assert.Equal(unpaid, Get<DataGridView>(book, "dgvOrders").SelectedRows[0].Tag);
         Assert.Equal("ORDER #0002", Get<Label>(book, "lblOrderTitle").Text);
