@@ -40,6 +40,7 @@ public class SearchTests : BookTestBase
 
         Assert.Equal(new long?[] { unpaid }, db.SearchBusinessBook("unpaid orders").Results.Select(r => r.RecordId));
         Assert.Equal(new long?[] { flour }, db.SearchBusinessBook("low stock").Results.Select(r => r.RecordId));
+        Assert.Equal(new long?[] { customer }, db.SearchBusinessBook("find customer ANA").Results.Select(r => r.RecordId));
         List<BusinessSearchResult> spent = db.SearchBusinessBook("total expenses this month").Results;
         Assert.Equal(new[] { true, false }, spent.Select(r => r.IsSummary));
         Assert.Equal(7m, spent[0].Amount);
