@@ -172,8 +172,7 @@ namespace BusinessBook
         {
             case "ORDERS":
                 ShowOrdersPage();
-                // Every order is listed, so a completed or cancelled one can be selected too.
-                ApplyOrderFilter("ALL");
+                LoadOrdersFromDatabase(recordId);
                 SelectRowByTag(dgvOrders, recordId);
                 UpdateSelectedOrderDetails();
                 break;

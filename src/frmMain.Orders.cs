@@ -94,26 +94,33 @@ public partial class frmMain
         };
     }
 
-    private void ApplyOrderFilter(string filter)
+    private void ApplyOrderFilter(string filter, long? selectId = null)
     {
         _orderFilter = filter;
         foreach (var (button, key) in new[] { (btnOrdersOpen, "OPEN"), (btnOrdersUpcoming, "UPCOMING"), (btnOrdersCompleted, "COMPLETED"), (btnOrdersAll, "ALL") })
         {
             ConfigureFilterButton(button, button.Text, button.Location, button.Width, key == filter);
         }
-        LoadOrdersFromDatabase(null);
+        LoadOrdersFromDatabase(selectId);
     }
 
     /// <summary>
     /// Rebuilds the grid under the current filter and selects selectId, else the row selected
-    /// before, else the first row.
+    /// before, else the first row. An order asked for by id that the filter hides, such as a
+    /// saved or searched order, is shown under All.
     /// </summary>
     private void LoadOrdersFromDatabase(long? selectId)
     {
         long? previous = selectId ?? SelectedTag(dgvOrders);
         List<BusinessOrder> allOrders = _databaseManager.GetOrders();
+        List<BusinessOrder> shown = FilterOrders(allOrders, _orderFilter);
+        if (selectId.HasValue && shown.All(o => o.Id != selectId.Value) && allOrders.Any(o => o.Id == selectId.Value))
+        {
+            ApplyOrderFilter("ALL", selectId);
+            return;
+        }
         dgvOrders.Rows.Clear();
-        foreach (BusinessOrder order in FilterOrders(allOrders, _orderFilter))
+        foreach (BusinessOrder order in shown)
         {
             int rowIndex = dgvOrders.Rows.Add(
                 order.OrderCode,

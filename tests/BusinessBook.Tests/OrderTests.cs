@@ -90,8 +90,9 @@ public class OrderTests : BookTestBase
         Assert.Equal(DateTime.Today, stored.CompletedDateTime?.Date);
         Assert.Equal("Partially Paid", stored.PaymentStatus);
         Assert.Single(stored.Items);
-        // The page is still on Open, where the completed order no longer stands.
-        Assert.Equal("0 orders", Get<Label>(book, "lblOrdersCount").Text);
+        // Open no longer lists the order, so the page turns to All to keep it selected.
+        Assert.Equal("ALL", Get<string>(book, "_orderFilter"));
+        Assert.Equal(id, Get<DataGridView>(book, "dgvOrders").SelectedRows[0].Tag);
         Assert.Equal("Completed  1", Get<Label>(book, "lblStatusSummary").Text);
     }
 
