@@ -170,16 +170,13 @@ public partial class frmMain
         lblExpensesCount.Text = $"This Month: {expenses.Count(x => x.ExpenseDate.Year == today.Year && x.ExpenseDate.Month == today.Month)}";
         lblExpensesSummary.Text = $"{expenses.Count} expense{(expenses.Count == 1 ? string.Empty : "s")}   •   Total: {expenses.Sum(x => x.Total):C2}";
 
-        if (expenses.Count == 0)
+        if (expenses.Count > 0)
         {
-            UpdateSelectedExpense();
-            return;
+            dgvExpenses.ClearSelection();
+            dgvExpenses.Rows[0].Selected = true;
+            dgvExpenses.CurrentCell = dgvExpenses.Rows[0].Cells[0];
+            if (selected.HasValue) SelectRowByTag(dgvExpenses, selected.Value);
         }
-
-        dgvExpenses.ClearSelection();
-        dgvExpenses.Rows[0].Selected = true;
-        dgvExpenses.CurrentCell = dgvExpenses.Rows[0].Cells[0];
-        if (selected.HasValue) SelectRowByTag(dgvExpenses, selected.Value);
         UpdateSelectedExpense();
     }
 
