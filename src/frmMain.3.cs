@@ -518,6 +518,7 @@ public partial class frmMain
             lblSearchResult.Text = response.Results.Count == 0
                 ? "No matches"
                 : $"{response.Results.Count(r => !r.IsSummary)} match(es)";
+            lblSearchResult.Visible = true;
     
             using frmSearchResults resultsForm = new(response);
             // The dialog is disposed when the using scope ends. The book navigates only when the

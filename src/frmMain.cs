@@ -64,10 +64,11 @@ namespace BusinessBook
         {
             var therapeuticGreen = Color.FromArgb(42, 91, 47);
             var ink = Color.FromArgb(52, 43, 32);
-            // The title and the count label share the top row of the left page, with the count
-            // placed to the right at x 274.
+            // The title fills the top row of the left page, so the count opens the right page's
+            // top row. The title's & is shown as it is, not taken as a mnemonic.
             ConfigureOrderHeading(lblAppointmentsTitle, "APPOINTMENTS & TO-DO",
                 new Point(28, 17), 18f);
+            lblAppointmentsTitle.UseMnemonic = false;
             lblAppointmentsTitle.ForeColor = therapeuticGreen;
             AddAppointmentControl(pnlLeftPage, lblAppointmentsTitle);
 
@@ -78,8 +79,8 @@ namespace BusinessBook
             lblAppointmentsCount.Font = new Font("Segoe UI", 8.5f,
                 FontStyle.Bold);
             lblAppointmentsCount.ForeColor = ink;
-            lblAppointmentsCount.Location = new Point(274, 27);
-            AddAppointmentControl(pnlLeftPage, lblAppointmentsCount);
+            lblAppointmentsCount.Location = new Point(28, 27);
+            AddAppointmentControl(pnlRightPage, lblAppointmentsCount);
 
             ConfigureOrderHeading(lblAppointmentsUpcomingHeading,
                 "UPCOMING APPOINTMENTS", new Point(28, 60), 10f);

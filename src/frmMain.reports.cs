@@ -212,9 +212,10 @@ namespace BusinessBook
             // days.
             DateTime from = dtpReportFrom.Value.Date, to = dtpReportTo.Value.Date;
             // A reversed range shows a message and an empty chart instead of building a report.
-            // The stored rows and title from the last valid run are left unchanged.
+            // The stored rows are cleared, so EXPORT and PRINT ask for a run first.
             if (from > to)
             {
+                _currentReportRows.Clear();
                 lblReportSummary.Text = "The From date must be on or before the To date.";
                 lblReportHighlights.Text = string.Empty;
                 SetReportChart(Array.Empty<string>(), Array.Empty<decimal>(), "");

@@ -1,8 +1,8 @@
 /*
  * Edits one order in a dialog: the customer, the dates, the four reusable choices (order type,
  * pickup / delivery, order status and payment status), the lines chosen from the available menu
- * items, the tax and the notes. A line's total is its quantity times its unit price, the subtotal
- * is the sum of the lines and the total adds the tax. The order is untouched until SAVE, which
+ * items, the tax and the notes. A line's total is its quantity times its unit price, rounded to
+ * cents, the subtotal is the sum of the lines and the total adds the tax. The order is untouched until SAVE, which
  * needs a customer and at least one line, writes every field into Order and closes with OK;
  * CANCEL closes without writing.
  */
@@ -157,7 +157,6 @@ namespace BusinessBook
             nudTax.Value = Math.Min(nudTax.Maximum, Math.Max(0m, Order.Tax));
             txtNotes.Text = Order.Notes;
             cboCustomer.SelectedItem = customers.FirstOrDefault(c => c.Id == Order.CustomerId);
-            if (cboCustomer.SelectedIndex < 0 && cboCustomer.Items.Count == 1) cboCustomer.SelectedIndex = 0;
             ShowLines();
         }
 
@@ -170,7 +169,7 @@ namespace BusinessBook
                 tip.Show("Choose an item and a quantity, then press ADD.", cboProduct, new Point(0, cboProduct.Height + 3), 6000);
                 return;
             }
-            lines.Add(new BusinessOrderItem { MenuItemId = product.Id, ProductCode = product.ProductCode, ProductName = product.ItemName, ImagePath = product.ImagePath, Quantity = nudQuantity.Value, UnitPrice = nudUnitPrice.Value, LineTotal = nudQuantity.Value * nudUnitPrice.Value });
+            lines.Add(new BusinessOrderItem { MenuItemId = product.Id, ProductCode = product.ProductCode, ProductName = product.ItemName, ImagePath = product.ImagePath, Quantity = nudQuantity.Value, UnitPrice = nudUnitPrice.Value, LineTotal = Math.Round(nudQuantity.Value * nudUnitPrice.Value, 2, MidpointRounding.AwayFromZero) });
             ShowLines();
         }
 
@@ -233,6 +232,8 @@ namespace BusinessBook
             Order.OrderType = cboType.Text.Trim();
             Order.FulfillmentMethod = cboFulfillment.Text.Trim();
             Order.OrderStatus = cboStatus.Text.Trim();
+            // A finished order keeps its first completion time; a reopened one loses it.
+            Order.CompletedDateTime = BusinessStatusRules.IsOrderFinished(Order) ? Order.CompletedDateTime ?? DateTime.Now : null;
             Order.PaymentStatus = cboPayment.Text.Trim();
             Order.Items = lines;
             Order.Subtotal = Subtotal;

@@ -60,7 +60,8 @@ namespace MELDANIXRegistration
 
             DateTime firstStart = DateTime.ParseExact(File.ReadAllText(TrialFile).Trim(), "yyyy-MM-dd", CultureInfo.InvariantCulture);
             int used = (DateTime.Today - firstStart).Days;
-            return new TrialResult(Math.Max(0, TrialResult.EvaluationDays - used));
+            // A first start dated in the future (a clock set back) gives no extra days.
+            return new TrialResult(Math.Min(TrialResult.EvaluationDays, Math.Max(0, TrialResult.EvaluationDays - used)));
         }
 
         /// <summary>
