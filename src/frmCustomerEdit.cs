@@ -117,9 +117,9 @@ namespace BusinessBook
             chkActive.Text = "Active customer";
             chkActive.AutoSize = true;
             chkActive.Location = new Point(c1, y);
-            // A new customer starts unchecked; for an existing one this value is set again by
+            // A new customer starts active; for an existing one this value is set again by
             // LoadCustomer.
-            chkActive.Checked = customer?.IsActive ?? false;
+            chkActive.Checked = customer?.IsActive ?? true;
             Controls.Add(chkActive);
             helpTip.SetToolTip(chkActive, "Clear this later if you want to keep the customer record\r\nwithout showing it in the Active customer filter.");
 

@@ -374,7 +374,7 @@ public partial class frmMain : Form
         lblCustomersCount.AutoSize = true;
         lblCustomersCount.Font = new Font("Segoe UI", 8.5F, FontStyle.Bold);
         lblCustomersCount.ForeColor = customersInk;
-        lblCustomersCount.Location = new Point(315, 27);
+        lblCustomersCount.Location = new Point(290, 27);
         AddCustomerControl(pnlLeftPage!, lblCustomersCount);
 
         ConfigureFilterButton(btnCustomersAll!, "All", new Point(28, 55), 58, true);
@@ -388,7 +388,7 @@ public partial class frmMain : Form
         btnCustomersActive!.Click += (_, _) => ApplyCustomerFilter("ACTIVE");
         btnCustomersRecent!.Click += (_, _) => ApplyCustomerFilter("RECENT");
         SetBookToolTip(btnCustomersAll, "Show every customer stored in the business book.");
-        SetBookToolTip(btnCustomersActive, "Show active customers. The final status values will come from the user's database.");
+        SetBookToolTip(btnCustomersActive, "Show the customers marked Active customer.");
         SetBookToolTip(btnCustomersRecent, "Show customers with recent business activity.");
 
         ConfigureCustomersGrid();
@@ -461,7 +461,7 @@ public partial class frmMain : Form
         AddCustomerControl(pnlRightPage!, lblCustomerHistoryHeading);
         ConfigureCustomerOrdersGrid();
         AddCustomerControl(pnlRightPage!, dgvCustomerOrders!);
-        SetBookToolTip(dgvCustomerOrders!, "Recent orders for the selected customer. Full history will come directly from the Orders table once SQLite is connected.");
+        SetBookToolTip(dgvCustomerOrders!, "Every order of the selected customer, newest first.");
 
         ConfigureOrderHeading(lblCustomerStatsHeading!, "BUSINESS WITH THIS CUSTOMER", new Point(27, 377), 9.2F);
         lblCustomerStatsHeading!.ForeColor = customersGreen;
@@ -498,13 +498,14 @@ public partial class frmMain : Form
         AddCustomerControl(pnlRightPage!, btnViewCustomerOrders);
         SetBookToolTip(btnNewCustomer, "Create a new customer. The user supplies the customer data; the application does not insert default business information.");
         SetBookToolTip(btnEditCustomer, "Edit the selected customer's address, phones, email, profile, notes or preferences.");
-        SetBookToolTip(btnDeleteCustomer, "Delete the selected customer after confirmation. Relationship safeguards will be added with the database layer.");
+        SetBookToolTip(btnDeleteCustomer, "Delete the selected customer after confirmation. A customer with orders or other linked records is kept.");
         // Unlike the other buttons, this tooltip is set through SetBookToolTipInsideForm.
-        SetBookToolTipInsideForm(btnViewCustomerOrders, "Open the Orders section filtered to this customer. This link will become active with the database-backed navigation.");
+        SetBookToolTipInsideForm(btnViewCustomerOrders, "Open the Orders section filtered to this customer.");
 
         btnNewCustomer.Click += (_, _) => AddCustomerRecord();
         btnEditCustomer.Click += (_, _) => EditSelectedCustomerRecord();
         btnDeleteCustomer.Click += (_, _) => DeleteSelectedCustomerRecord();
+        btnViewCustomerOrders.Click += (_, _) => ViewSelectedCustomerOrders();
 
         SetCustomersWorkspaceVisible(false);
     }
@@ -520,6 +521,7 @@ public partial class frmMain : Form
             _databaseManager.GetLookupValues("PreferredContactMethod").Select(v => v.ValueText));
         if (editor.ShowDialog(this) != DialogResult.OK) return;
         long newId = _databaseManager.AddCustomer(editor.CustomerRecord!);
+        PersistCustomerLookups(editor.CustomerRecord!);
         LoadCustomersFromDatabase();
         SelectCustomerById(newId);
     }

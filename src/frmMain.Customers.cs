@@ -4,8 +4,9 @@
  * SelectionChanged handler wired in ConfigureCustomersGrid fills the detail card from the selected
  * row, so any reload or reselection also refreshes the card. Edit and delete both read the
  * selected id, fetch the record again and then reload the grid, while a record that can no longer
- * be found just causes a reload. The rest colours the filter buttons and wraps tooltip text,
- * including a tooltip placed by hand inside the form.
+ * be found just causes a reload. The filter buttons reload the grid under the chosen filter, and
+ * the card lists the customer's orders with their figures. The rest wraps tooltip text, including
+ * a tooltip placed by hand inside the form.
  */
 using BusinessBook.Data;
 using BusinessBook.Models;
@@ -15,6 +16,11 @@ namespace BusinessBook;
 
 public partial class frmMain
 {
+    /// <summary>
+    /// One of ALL, ACTIVE and RECENT; the page opens on ALL, as its buttons do.
+    /// </summary>
+    private string _customerFilter = "ALL";
+
     private void EditSelectedCustomerRecord()
     {
         long? customerId = GetSelectedCustomerId();
@@ -59,6 +65,7 @@ public partial class frmMain
         // The reload already tries to keep the same id selected; SelectCustomerById also sets
         // CurrentCell, so the edited row becomes the grid's current row.
         _databaseManager.UpdateCustomer(dialog.CustomerRecord);
+        PersistCustomerLookups(dialog.CustomerRecord);
         LoadCustomersFromDatabase();
         SelectCustomerById(customerId.Value);
     }
@@ -177,7 +184,7 @@ public partial class frmMain
         dgvCustomers.Columns.Add("Name", "Name");
         dgvCustomers.Columns.Add("Phone", "Phone");
         dgvCustomers.Columns.Add("Email", "Email");
-        // The Last column is always filled with an empty string by LoadCustomersFromDatabase.
+        // The Last column shows the date of the customer's latest order.
         dgvCustomers.Columns.Add("LastOrder", "Last");
         dgvCustomers.Columns[0].Width = 48;
         dgvCustomers.Columns[1].Width = 92;
@@ -191,7 +198,7 @@ public partial class frmMain
     }
 
     /// <summary>
-    /// Rows in this grid are only ever cleared here, never added.
+    /// UpdateSelectedCustomerDetails fills this grid with the selected customer's orders.
     /// </summary>
     private void ConfigureCustomerOrdersGrid()
     {
@@ -218,13 +225,14 @@ public partial class frmMain
         dgvCustomerOrders.Columns.Add("Type", "Order / Event");
         dgvCustomerOrders.Columns.Add("Total", "Total");
         dgvCustomerOrders.Columns[0].Width = 58;
-        dgvCustomerOrders.Columns[1].Width = 62;
-        dgvCustomerOrders.Columns[2].Width = 176;
+        dgvCustomerOrders.Columns[1].Width = 80;
+        dgvCustomerOrders.Columns[2].Width = 158;
         dgvCustomerOrders.Columns[3].Width = 72;
     }
 
     /// <summary>
-    /// Rebuilds the customer grid from GetCustomers and keeps the previous selection where it can.
+    /// Rebuilds the customer grid from GetCustomers under the current filter and keeps the previous
+    /// selection where it can. Recent means an order dated within the last 30 days.
     /// </summary>
     private void LoadCustomersFromDatabase()
     {
@@ -238,9 +246,19 @@ public partial class frmMain
         }
 
         dgvCustomers.Rows.Clear();
+        List<BusinessOrder> orders = _databaseManager.GetOrders();
 
         foreach (Customer customer in _databaseManager.GetCustomers())
         {
+            DateTime? lastOrder = orders.Where(o => o.CustomerId == customer.Id).Select(o => (DateTime?)o.OrderDate).Max();
+            bool shown = _customerFilter switch
+            {
+                "ACTIVE" => customer.IsActive,
+                "RECENT" => lastOrder >= DateTime.Today.AddDays(-30),
+                _ => true
+            };
+            if (!shown) continue;
+
             // The ID column shows CustomerCode, while the Tag holds the database Id that every
             // lookup uses.
             int rowIndex = dgvCustomers.Rows.Add(
@@ -248,7 +266,7 @@ public partial class frmMain
                 customer.FullName,
                 customer.PrimaryPhone,
                 customer.Email,
-                string.Empty);
+                lastOrder?.ToString("MMM d") ?? string.Empty);
 
             dgvCustomers.Rows[rowIndex].Tag = customer.Id;
         }
@@ -257,7 +275,7 @@ public partial class frmMain
         // number of customers.
         lblCustomersCount.Text = $"Total Customers: {dgvCustomers.Rows.Count}";
         lblCustomerSummary.Text = dgvCustomers.Rows.Count == 0
-            ? "No customers entered yet."
+            ? _customerFilter == "ALL" ? "No customers entered yet." : "No customers match this filter."
             : $"{dgvCustomers.Rows.Count} customer record(s) in the business book.";
 
         // With no rows there is nothing to select, so the card is cleared here directly.
@@ -350,18 +368,29 @@ public partial class frmMain
             $"Preferred Contact:     {customer.PreferredContactMethod}\r\n" +
             $"Company / Organization: {customer.CompanyOrganization}";
 
-        // The stats line is fixed text and not computed from the record.
-        lblCustomerStats.Text = "Total Orders: 0     Lifetime Sales: $0.00";
+        // Every order is listed, newest first; the figures leave cancelled orders out, as the
+        // home page counts sales.
+        List<BusinessOrder> orders = _databaseManager.GetOrders()
+            .Where(o => o.CustomerId == customer.Id)
+            .OrderByDescending(o => o.OrderDate)
+            .ToList();
+        List<BusinessOrder> counted = orders.Where(o => !BusinessStatusRules.IsOrderCancelled(o)).ToList();
+        lblCustomerStats.Text = $"Total Orders: {counted.Count}     Lifetime Sales: {counted.Sum(o => o.Total):C2}     Last Order: {counted.FirstOrDefault()?.OrderDate:MMM d, yyyy}";
         lblCustomerNotes.Text = customer.Notes;
         dgvCustomerOrders.Rows.Clear();
+        foreach (BusinessOrder order in orders)
+        {
+            dgvCustomerOrders.Rows.Add(order.OrderCode, order.OrderDate.ToString("MMM d, yyyy"), order.OrderType, order.Total.ToString("C2"));
+        }
     }
 
     /// <summary>
-    /// Resets all three buttons to the plain colours and then highlights one; any value other than
-    /// "ACTIVE" or "RECENT", including null, highlights All.
+    /// Resets all three buttons to the plain colours, highlights one and reloads the grid under
+    /// that filter; any value other than "ACTIVE" or "RECENT", including null, highlights All.
     /// </summary>
     private void ApplyCustomerFilter(string filter)
     {
+        _customerFilter = filter;
         Button[] filterButtons =
         {
             btnCustomersAll,
@@ -384,6 +413,35 @@ public partial class frmMain
 
         selectedButton.BackColor = Color.FromArgb(49, 112, 49);
         selectedButton.ForeColor = Color.White;
+        LoadCustomersFromDatabase();
+    }
+
+    /// <summary>
+    /// Opens the orders page on the selected customer's orders, whatever their status.
+    /// </summary>
+    private void ViewSelectedCustomerOrders()
+    {
+        long? customerId = GetSelectedCustomerId();
+
+        if (customerId is null)
+        {
+            ShowTeachingTip(
+                btnViewCustomerOrders,
+                "There is no customer selected.\r\n\r\nSelect a customer first, then use VIEW ORDERS.");
+            return;
+        }
+
+        ShowOrdersPage();
+        ApplyOrderFilter(_orderFilter, null, customerId);
+    }
+
+    /// <summary>
+    /// A typed customer type or contact method becomes a choice for the next customer.
+    /// </summary>
+    private void PersistCustomerLookups(Customer customer)
+    {
+        _databaseManager.EnsureLookupValue("CustomerType", customer.CustomerType);
+        _databaseManager.EnsureLookupValue("PreferredContactMethod", customer.PreferredContactMethod);
     }
 
     private void SetBookToolTip(Control control, string text)

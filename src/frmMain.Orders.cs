@@ -18,6 +18,12 @@ public partial class frmMain
     /// </summary>
     private string _orderFilter = "OPEN";
 
+    /// <summary>
+    /// Set by VIEW ORDERS: the list shows only this customer's orders, whatever their status, until
+    /// a filter button is pressed.
+    /// </summary>
+    private long? _orderCustomerId;
+
     private void ConfigureOrdersGrid()
     {
         ConfigureScheduleGridBase(dgvOrders, new Point(28, 92));
@@ -94,12 +100,13 @@ public partial class frmMain
         };
     }
 
-    private void ApplyOrderFilter(string filter, long? selectId = null)
+    private void ApplyOrderFilter(string filter, long? selectId = null, long? customerId = null)
     {
         _orderFilter = filter;
+        _orderCustomerId = customerId;
         foreach (var (button, key) in new[] { (btnOrdersOpen, "OPEN"), (btnOrdersUpcoming, "UPCOMING"), (btnOrdersCompleted, "COMPLETED"), (btnOrdersAll, "ALL") })
         {
-            ConfigureFilterButton(button, button.Text, button.Location, button.Width, key == filter);
+            ConfigureFilterButton(button, button.Text, button.Location, button.Width, key == filter && customerId is null);
         }
         LoadOrdersFromDatabase(selectId);
     }
@@ -113,7 +120,9 @@ public partial class frmMain
     {
         long? previous = selectId ?? SelectedTag(dgvOrders);
         List<BusinessOrder> allOrders = _databaseManager.GetOrders();
-        List<BusinessOrder> shown = FilterOrders(allOrders, _orderFilter);
+        List<BusinessOrder> shown = _orderCustomerId.HasValue
+            ? allOrders.Where(o => o.CustomerId == _orderCustomerId.Value).ToList()
+            : FilterOrders(allOrders, _orderFilter);
         if (selectId.HasValue && shown.All(o => o.Id != selectId.Value) && allOrders.Any(o => o.Id == selectId.Value))
         {
             ApplyOrderFilter("ALL", selectId);
