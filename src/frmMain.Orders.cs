@@ -86,7 +86,7 @@ public partial class frmMain
     /// OPEN is neither finished nor cancelled; UPCOMING is open with a required date from today
     /// on, soonest first; COMPLETED is finished; anything else is every order.
     /// </summary>
-    internal static List<BusinessOrder> FilterOrders(IEnumerable<BusinessOrder> orders, string filter)
+    private static List<BusinessOrder> FilterOrders(IEnumerable<BusinessOrder> orders, string filter)
     {
         return filter switch
         {

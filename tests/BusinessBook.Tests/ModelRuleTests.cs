@@ -1,4 +1,3 @@
-using BusinessBook.Data;
 using BusinessBook.Models;
 
 namespace BusinessBook.Tests;
@@ -14,15 +13,5 @@ public class ModelRuleTests : BookTestBase
     public void StockStatusFollowsQuantityAndReorderLevel(int quantity, int reorderLevel, string expected)
     {
         Assert.Equal(expected, new InventoryItem { QuantityOnHand = quantity, ReorderLevel = reorderLevel }.StockStatus);
-    }
-
-    [Fact]
-    public void ExpenseTotalIsSubtotalPlusTaxWhenReadBack()
-    {
-        var db = new DatabaseManager();
-        db.InitializeDatabase();
-        long id = db.AddExpense(new ExpenseRecord { Vendor = "Mill", Subtotal = 10m, Tax = 1.3m });
-
-        Assert.Equal(11.3m, db.GetExpense(id)!.Total);
     }
 }

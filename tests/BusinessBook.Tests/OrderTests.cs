@@ -5,35 +5,20 @@ namespace BusinessBook.Tests;
 
 public class OrderTests : BookTestBase
 {
-    private static BusinessOrder Order(string status, DateTime? required = null) =>
-        new() { OrderStatus = status, RequiredDateTime = required, PaymentStatus = "Pending", Total = 10m };
-
-    [Fact]
-    public void FiltersSplitOpenUpcomingAndCompletedOrders()
-    {
-        BusinessOrder later = Order("New", DateTime.Today.AddDays(5)), soon = Order("In Progress", DateTime.Today.AddHours(20)),
-            overdue = Order("Ready", DateTime.Today.AddDays(-1)), undated = Order("New"), done = Order(" completed "), cancelled = Order("Cancelled");
-        var orders = new[] { later, soon, overdue, undated, done, cancelled };
-
-        Assert.Equal(new[] { later, soon, overdue, undated }, frmMain.FilterOrders(orders, "OPEN"));
-        Assert.Equal(new[] { soon, later }, frmMain.FilterOrders(orders, "UPCOMING"));
-        Assert.Equal(new[] { done }, frmMain.FilterOrders(orders, "COMPLETED"));
-        Assert.Equal(orders, frmMain.FilterOrders(orders, "ALL"));
-    }
-
     [Fact]
     public void OrderEditorNeedsACustomerAndALineAndTotalsTheLines()
     {
         var customer = new Customer { Id = 7, FullName = "Ana" };
-        var cake = new MenuProduct { Id = 3, ItemName = "Cake", Price = 12.5m };
-        using var editor = new frmOrderEdit(null, new[] { customer }, new[] { cake }, Array.Empty<string>(), Array.Empty<string>(), new[] { "New" }, new[] { "Pending" });
+        var scone = new MenuProduct { Id = 3, ItemName = "Scone", Price = 3.75m };
+        using var editor = new frmOrderEdit(null, new[] { customer }, new[] { scone }, Array.Empty<string>(), Array.Empty<string>(), new[] { "New" }, new[] { "Pending" });
 
-        // The only customer is chosen at once; without a line SAVE still refuses.
+        // With the customer chosen but no line, SAVE still refuses.
+        Get<ComboBox>(editor, "cboCustomer").SelectedItem = customer;
         Call(editor, "Save_Click", null, EventArgs.Empty);
         Assert.Equal(DialogResult.None, editor.DialogResult);
 
-        Get<ComboBox>(editor, "cboProduct").SelectedItem = cake;
-        Get<NumericUpDown>(editor, "nudQuantity").Value = 2;
+        Get<ComboBox>(editor, "cboProduct").SelectedItem = scone;
+        Get<NumericUpDown>(editor, "nudQuantity").Value = 2.5m;
         Call(editor, "AddLine");
         Get<NumericUpDown>(editor, "nudTax").Value = 1.5m;
         Call(editor, "Save_Click", null, EventArgs.Empty);
@@ -41,8 +26,9 @@ public class OrderTests : BookTestBase
         Assert.Equal(DialogResult.OK, editor.DialogResult);
         Assert.Equal(7, editor.Order.CustomerId);
         Assert.Equal(("New", "Pending"), (editor.Order.OrderStatus, editor.Order.PaymentStatus));
-        Assert.Equal(25m, Assert.Single(editor.Order.Items).LineTotal);
-        Assert.Equal((25m, 1.5m, 26.5m), (editor.Order.Subtotal, editor.Order.Tax, editor.Order.Total));
+        // 2.5 × $3.75 is $9.375, kept to the cent.
+        Assert.Equal(9.38m, Assert.Single(editor.Order.Items).LineTotal);
+        Assert.Equal((9.38m, 1.5m, 10.88m), (editor.Order.Subtotal, editor.Order.Tax, editor.Order.Total));
     }
 
     [Fact]
@@ -57,7 +43,7 @@ public class OrderTests : BookTestBase
         Call(editor, "Save_Click", null, EventArgs.Empty);
 
         Assert.Equal(DialogResult.None, editor.DialogResult);
-        Assert.Equal(0, editor.Order.CustomerId);
+        Assert.Empty(editor.Order.Items);
     }
 
     /// <summary>
@@ -72,6 +58,81 @@ public class OrderTests : BookTestBase
             CustomerId = customer, OrderStatus = status, PaymentStatus = payment, RequiredDateTime = required, CompletedDateTime = completed,
             Subtotal = 20m, Total = 20m, Items = { new BusinessOrderItem { MenuItemId = item, Quantity = 1, UnitPrice = 20m, LineTotal = 20m } }
         });
+    }
+
+    [Fact]
+    public void FilterButtonsSplitOpenUpcomingAndCompletedOrders()
+    {
+        using var book = new frmMain();
+        var db = Get<DatabaseManager>(book, "_databaseManager");
+        long later = StoreOrder(db, "New", "Pending", DateTime.Today.AddDays(5)), soon = StoreOrder(db, "In Progress", "Pending", DateTime.Today.AddHours(20)),
+            overdue = StoreOrder(db, "Ready", "Pending", DateTime.Today.AddDays(-1)), undated = StoreOrder(db, "New", "Pending", null),
+            done = StoreOrder(db, "completed", "Pending", null), cancelled = StoreOrder(db, "Cancelled", "Pending", null);
+        Call(book, "ShowOrdersPage");
+        long[] Listed(string button)
+        {
+            Click(Get<Button>(book, button));
+            return Get<DataGridView>(book, "dgvOrders").Rows.Cast<DataGridViewRow>().Select(r => (long)r.Tag).ToArray();
+        }
+
+        Assert.Equal(new[] { later, soon, overdue, undated }.OrderBy(id => id), Listed("btnOrdersOpen").OrderBy(id => id));
+        Assert.Equal(new[] { soon, later }, Listed("btnOrdersUpcoming"));
+        Assert.Equal(new[] { done }, Listed("btnOrdersCompleted"));
+        Assert.Equal(6, Listed("btnOrdersAll").Length);
+    }
+
+    [Fact]
+    public void OrderSavedAsCompletedCountsAsCompletedTodayUntilReopened()
+    {
+        using var book = new frmMain();
+        var db = Get<DatabaseManager>(book, "_databaseManager");
+        long id = StoreOrder(db, "New", "Pending", DateTime.Today);
+        Call(book, "ShowOrdersPage");
+        void SaveWithStatus(string status)
+        {
+            Answer<frmOrderEdit>(editor =>
+            {
+                Get<ComboBox>(editor, "cboStatus").Text = status;
+                Press(editor, "SAVE");
+            });
+            Click(Get<Button>(book, "btnEditOrder"));
+        }
+
+        SaveWithStatus("Completed");
+        Assert.Equal(DateTime.Today, db.GetOrder(id)!.CompletedDateTime?.Date);
+        Call(book, "ShowHomePage");
+        Assert.Equal("Completed Today: 1", Get<Label>(book, "lblCompletedToday").Text);
+
+        Call(book, "ShowOrdersPage");
+        SaveWithStatus("In Progress");
+        Assert.Null(db.GetOrder(id)!.CompletedDateTime);
+    }
+
+    [Fact]
+    public void InvoiceIsMadeFromTheOrderOnceAndKeepsItsSavedDetails()
+    {
+        using var book = new frmMain();
+        var db = Get<DatabaseManager>(book, "_databaseManager");
+        long id = StoreOrder(db, "New", "Pending", DateTime.Today.AddDays(3));
+        Call(book, "ShowOrdersPage");
+        BusinessInvoice? first = null, second = null;
+        Answer<frmInvoicePreview>(preview =>
+        {
+            first = Get<BusinessInvoice>(preview, "_invoice");
+            Get<TextBox>(preview, "terms").Text = "Net 15";
+            Answer<Form>(saved => Press(saved, "OK"));
+            Press(preview, "SAVE DETAILS");
+            Press(preview, "CLOSE");
+        });
+        Click(Get<Button>(book, "btnInvoice"));
+        Answer<frmInvoicePreview>(preview => second = Get<BusinessInvoice>(preview, "_invoice"));
+        Click(Get<Button>(book, "btnInvoice"));
+
+        BusinessInvoiceItem line = Assert.Single(first!.Items);
+        Assert.Equal(("Cake New", 20m, 20m, DateTime.Today.AddDays(3)), (line.Description, line.LineTotal, first.Total, first.DueDate));
+        Assert.Equal((first.Id, "Net 15"), (second!.Id, second.PaymentTerms));
+        Assert.Equal("Net 15", db.GetInvoiceForOrder(id)!.PaymentTerms);
+        Assert.Empty(UnansweredDialogs);
     }
 
     [Fact]

@@ -54,6 +54,24 @@ public class SearchTests : BookTestBase
     }
 
     [Fact]
+    public void WordsThatChooseASectionAreNotRequiredInTheRecords()
+    {
+        var db = new DatabaseManager();
+        db.InitializeDatabase();
+        long rent = db.AddExpense(new ExpenseRecord { Vendor = "Landlord", Subtotal = 900m });
+        long flour = db.AddInventoryItem(new InventoryItem { ItemName = "Flour", QuantityOnHand = 1, ReorderLevel = 5 });
+        db.AddInventoryItem(new InventoryItem { ItemName = "Sugar", QuantityOnHand = 9, ReorderLevel = 5 });
+        long meeting = db.AddAppointment(new AppointmentRecord { Subject = "Supplier", AppointmentDateTime = DateTime.Today.AddHours(15) });
+        long todo = db.AddToDoItem(new ToDoItem { TaskText = "Call the mill" });
+
+        long?[] Found(string question) => db.SearchBusinessBook(question).Results.Select(r => r.RecordId).ToArray();
+        Assert.Equal(new long?[] { rent }, Found("costs this month"));
+        Assert.Equal(new long?[] { flour }, Found("items to reorder"));
+        Assert.Equal(new long?[] { meeting }, Found("meetings today"));
+        Assert.Equal(new long?[] { todo }, Found("my to-do list"));
+    }
+
+    [Fact]
     public void RecordNavigatorMovesThroughTheCustomerList()
     {
         using var book = new frmMain();
