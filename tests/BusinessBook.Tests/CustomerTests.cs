@@ -24,10 +24,12 @@ public class CustomerTests : BookTestBase
         Answer<frmCustomerEdit>(editor =>
         {
             Get<TextBox>(editor, "txtPrimaryPhone").Text = "555-0101";
+            Get<ComboBox>(editor, "cboContactMethod").Text = "Email";
             Press(editor, "SAVE");
         });
         Click(Get<Button>(book, "btnEditCustomer"));
         Assert.Equal("555-0101", db.GetCustomer(ana.Id)!.PrimaryPhone);
+        Assert.Contains("Email", db.GetLookupValues("PreferredContactMethod").Select(v => v.ValueText));
 
         long cake = db.AddMenuItem(new MenuProduct { ItemName = "Cake" });
         db.AddOrder(new BusinessOrder { CustomerId = ana.Id, Items = { new BusinessOrderItem { MenuItemId = cake, Quantity = 1 } } });
@@ -55,7 +57,8 @@ public class CustomerTests : BookTestBase
         long cake = db.AddMenuItem(new MenuProduct { ItemName = "Cake" });
         long Order(long customer, int daysAgo, string status, decimal total) => db.AddOrder(new BusinessOrder
         {
-            CustomerId = customer, OrderDate = DateTime.Today.AddDays(-daysAgo), OrderStatus = status, OrderType = "Party", Total = total,
+            // Required dates run the other way, so the card's order does not come from them.
+            CustomerId = customer, OrderDate = DateTime.Today.AddDays(-daysAgo), RequiredDateTime = DateTime.Today.AddDays(daysAgo), OrderStatus = status, OrderType = "Party", Total = total,
             Items = { new BusinessOrderItem { MenuItemId = cake, Quantity = 1, UnitPrice = total, LineTotal = total } }
         });
         long older = Order(ana, 45, "Completed", 20m), recent = Order(ana, 2, "New", 30m), cancelled = Order(ana, 1, "Cancelled", 99m);
