@@ -469,7 +469,7 @@ public partial class frmMain : Form
         lblCustomerStats!.Text = "Total Orders: 6     Lifetime Sales: $845.00     Last Order: Aug 29, 2026";
         lblCustomerStats.AutoSize = false;
         lblCustomerStats.Size = new Size(385, 24);
-        lblCustomerStats.Font = new Font("Segoe UI", 8.0F, FontStyle.Bold);
+        lblCustomerStats.Font = new Font("Segoe UI", 7.0F, FontStyle.Bold);
         lblCustomerStats.ForeColor = customersInk;
         lblCustomerStats.Location = new Point(29, 397);
         AddCustomerControl(pnlRightPage!, lblCustomerStats);

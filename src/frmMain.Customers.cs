@@ -375,7 +375,7 @@ public partial class frmMain
             .OrderByDescending(o => o.OrderDate)
             .ToList();
         List<BusinessOrder> counted = orders.Where(o => !BusinessStatusRules.IsOrderCancelled(o)).ToList();
-        lblCustomerStats.Text = $"Total Orders: {counted.Count}     Lifetime Sales: {counted.Sum(o => o.Total):C2}     Last Order: {counted.FirstOrDefault()?.OrderDate:MMM d, yyyy}";
+        lblCustomerStats.Text = $"Total Orders: {counted.Count}   Lifetime Sales: {counted.Sum(o => o.Total):C2}   Last Order: {counted.FirstOrDefault()?.OrderDate:MMM d, yyyy}";
         lblCustomerNotes.Text = customer.Notes;
         dgvCustomerOrders.Rows.Clear();
         foreach (BusinessOrder order in orders)

@@ -81,7 +81,7 @@ public class CustomerTests : BookTestBase
         string Code(long id) => db.GetOrder(id)!.OrderCode;
         Assert.Equal(new[] { Code(cancelled), Code(recent), Code(older) },
             Get<DataGridView>(book, "dgvCustomerOrders").Rows.Cast<DataGridViewRow>().Select(r => r.Cells[0].Value));
-        Assert.Equal($"Total Orders: 2     Lifetime Sales: {50m:C2}     Last Order: {DateTime.Today.AddDays(-2):MMM d, yyyy}",
+        Assert.Equal($"Total Orders: 2   Lifetime Sales: {50m:C2}   Last Order: {DateTime.Today.AddDays(-2):MMM d, yyyy}",
             Get<Label>(book, "lblCustomerStats").Text);
 
         Click(Get<Button>(book, "btnViewCustomerOrders"));
