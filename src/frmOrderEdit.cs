@@ -2,9 +2,9 @@
  * Edits one order in a dialog: the customer, the dates, the four reusable choices (order type,
  * pickup / delivery, order status and payment status), the lines chosen from the available menu
  * items, the tax and the notes. A line's total is its quantity times its unit price, rounded to
- * cents, the subtotal is the sum of the lines and the total adds the tax. The order is untouched until SAVE, which
- * needs a customer and at least one line, writes every field into Order and closes with OK;
- * CANCEL closes without writing.
+ * cents, the subtotal is the sum of the lines and the total adds the tax. The order is untouched
+ * until SAVE, which needs a customer and at least one line, writes every field into Order and
+ * closes with OK; CANCEL closes without writing.
  */
 using BusinessBook.Models;
 
