@@ -97,6 +97,7 @@ namespace BusinessBook
             txtNotes.SetBounds(165, 345, 430, 70);
             txtNotes.Multiline = true;
             txtNotes.ScrollBars = ScrollBars.Vertical;
+            txtNotes.AcceptsReturn = true;
             Controls.Add(txtNotes);
             tip.SetToolTip(txtNotes, "Optional details, instructions, or reminders for this appointment.");
 

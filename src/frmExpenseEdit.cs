@@ -66,6 +66,7 @@ namespace BusinessBook
             txtNotes.SetBounds(165, 409, 400, 55);
             txtNotes.Multiline = true;
             txtNotes.ScrollBars = ScrollBars.Vertical;
+            txtNotes.AcceptsReturn = true;
             Controls.Add(txtNotes);
 
             var save = new Button { Text = "SAVE", Size = new Size(105, 32), Location = new Point(345, 475), BackColor = Color.FromArgb(137, 67, 62), ForeColor = Color.White, FlatStyle = FlatStyle.Flat };

@@ -66,6 +66,7 @@ namespace BusinessBook
             txtNotes.SetBounds(175, 404, 250, 60);
             txtNotes.Multiline = true;
             txtNotes.ScrollBars = ScrollBars.Vertical;
+            txtNotes.AcceptsReturn = true;
             Controls.Add(txtNotes);
 
             picImagePreview.SetBounds(450, 328, 112, 82);

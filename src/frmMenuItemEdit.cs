@@ -70,7 +70,7 @@ namespace BusinessBook
                 // 1,000,000.
                 nudPrice.Location = new Point(155, 218); nudPrice.Size = new Size(130, 25); nudPrice.DecimalPlaces = 2; nudPrice.Maximum = 1000000; nudPrice.ThousandsSeparator = true; Controls.Add(nudPrice);
                 Controls.Add(MakeLabel("Description", 28, 264));
-                txtDescription.Location = new Point(155, 260); txtDescription.Size = new Size(390, 90); txtDescription.Multiline = true; txtDescription.ScrollBars = ScrollBars.Vertical; Controls.Add(txtDescription);
+                txtDescription.Location = new Point(155, 260); txtDescription.Size = new Size(390, 90); txtDescription.Multiline = true; txtDescription.ScrollBars = ScrollBars.Vertical; txtDescription.AcceptsReturn = true; Controls.Add(txtDescription);
                 Controls.Add(MakeLabel("Product Image", 28, 374));
                 picImagePreview.Location = new Point(155, 365); picImagePreview.Size = new Size(112, 82); picImagePreview.SizeMode = PictureBoxSizeMode.Zoom; picImagePreview.BorderStyle = BorderStyle.FixedSingle; picImagePreview.BackColor = Color.White; Controls.Add(picImagePreview);
                 btnChooseImage.Text = "CHOOSE IMAGE..."; btnChooseImage.Size = new Size(130, 30); btnChooseImage.Location = new Point(280, 365); btnChooseImage.FlatStyle = FlatStyle.Flat; btnChooseImage.Click += ChooseImage_Click; Controls.Add(btnChooseImage);
@@ -83,7 +83,8 @@ namespace BusinessBook
                 btnSave.Text = "SAVE"; btnSave.Size = new Size(105, 32); btnSave.Location = new Point(455, 455); btnSave.BackColor = Color.FromArgb(42, 91, 47); btnSave.ForeColor = Color.White; btnSave.FlatStyle = FlatStyle.Flat; btnSave.Click += Save_Click; Controls.Add(btnSave);
                 // The cancel button's DialogResult closes the dialog without running Save_Click.
                 btnCancel.Text = "CANCEL"; btnCancel.Size = new Size(105, 32); btnCancel.Location = new Point(570, 455); btnCancel.BackColor = Color.FromArgb(239, 227, 194); btnCancel.FlatStyle = FlatStyle.Flat; btnCancel.DialogResult = DialogResult.Cancel; Controls.Add(btnCancel);
-                // Enter presses SAVE and Escape presses CANCEL.
+                // Enter presses SAVE, except in the description, where it starts a new line, and
+                // Escape presses CANCEL.
                 AcceptButton = btnSave; CancelButton = btnCancel;
                 // The price is clamped into the control's range because setting
                 // NumericUpDown.Value outside Minimum to Maximum throws; a stored 1,500,000 shows

@@ -79,6 +79,7 @@ namespace BusinessBook
             txtText.SetBounds(150, 204, 450, 140);
             txtText.Multiline = true;
             txtText.ScrollBars = ScrollBars.Vertical;
+            txtText.AcceptsReturn = true;
             Controls.Add(txtText);
 
             AddLabel("Linked To", 28, 362);

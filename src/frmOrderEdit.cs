@@ -134,6 +134,7 @@ namespace BusinessBook
             txtNotes.SetBounds(165, 458, 445, 110);
             txtNotes.Multiline = true;
             txtNotes.ScrollBars = ScrollBars.Vertical;
+            txtNotes.AcceptsReturn = true;
             Controls.Add(txtNotes);
 
             var save = new Button { Text = "SAVE", Location = new Point(440, 590), Size = new Size(80, 30), BackColor = Color.FromArgb(151, 78, 55), ForeColor = Color.White, FlatStyle = FlatStyle.Flat };

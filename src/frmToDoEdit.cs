@@ -63,6 +63,7 @@ namespace BusinessBook
             txtNotes.SetBounds(150, 242, 430, 80);
             txtNotes.Multiline = true;
             txtNotes.ScrollBars = ScrollBars.Vertical;
+            txtNotes.AcceptsReturn = true;
             Controls.Add(txtNotes);
 
             var save = new Button { Text = "SAVE", Location = new Point(410, 345), Size = new Size(80, 30), BackColor = Color.FromArgb(48, 104, 105), ForeColor = Color.White, FlatStyle = FlatStyle.Flat };

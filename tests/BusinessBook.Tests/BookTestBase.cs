@@ -97,6 +97,16 @@ public abstract class BookTestBase : IDisposable
     }
 
     /// <summary>
+    /// Offers the Enter key to the control as a key press does, and tells whether its form took
+    /// the key for the default button instead of the control.
+    /// </summary>
+    protected static bool FormTakesEnter(Control control)
+    {
+        Message enter = Message.Create(control.Handle, 0x0100, (IntPtr)Keys.Enter, IntPtr.Zero);
+        return control.PreProcessMessage(ref enter);
+    }
+
+    /// <summary>
     /// Raises the button's Click as a mouse click does, also on a form that is not shown.
     /// </summary>
     protected static void Click(Button button)

@@ -25,6 +25,21 @@ public class DialogTests : BookTestBase
     }
 
     [Fact]
+    public void EnterInAnEditorsMultilineBoxStaysInTheBox()
+    {
+        var db = new DatabaseManager();
+        db.InitializeDatabase();
+        var none = Array.Empty<string>();
+        Form[] editors = { new frmExpenseEdit(null, none, none, none), new frmInventoryItemEdit(null, none, none, none, Array.Empty<MenuProduct>()),
+            new frmMenuItemEdit(null, none), new frmNoteEdit(db, null), new frmOrderEdit(null, Array.Empty<Customer>(), Array.Empty<MenuProduct>(), none, none, none, none), new frmToDoEdit(null, none, none) };
+
+        foreach (Form editor in editors)
+        {
+            using (editor) Assert.False(FormTakesEnter(editor.Controls.OfType<TextBox>().Single(t => t.Multiline)), editor.Text);
+        }
+    }
+
+    [Fact]
     public void NoteLinkedToACustomerShowsTheLinkOnTheNotesPage()
     {
         using var book = new frmMain();

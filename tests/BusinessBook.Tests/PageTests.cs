@@ -35,10 +35,16 @@ public class PageTests : BookTestBase
         Answer<frmAppointmentEdit>(editor =>
         {
             Get<TextBox>(editor, "txtSubject").Text = "Cake tasting";
+            // Enter in the notes starts a new line there; it does not save the half-typed notes.
+            TextBox notes = Get<TextBox>(editor, "txtNotes");
+            notes.Text = "Bring samples";
+            Assert.False(FormTakesEnter(notes));
+            Assert.Equal(DialogResult.None, editor.DialogResult);
+            notes.Text = "Bring samples\r\nand the price list";
             Press(editor, "SAVE");
         });
         Click(Get<Button>(book, "btnEditAppointment"));
-        Assert.Equal("Cake tasting", db.GetAppointment(saved.Id)!.Subject);
+        Assert.Equal(("Cake tasting", "Bring samples\r\nand the price list"), (db.GetAppointment(saved.Id)!.Subject, db.GetAppointment(saved.Id)!.Notes));
 
         Answer<Form>(confirm => Press(confirm, "Yes"));
         Click(Get<Button>(book, "btnDeleteAppointment"));
