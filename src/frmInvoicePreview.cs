@@ -5,7 +5,7 @@
  * the background and the area used. Saving, printing and saving as PDF all first copy the picker
  * and text box values into the shared invoice and store them through the database manager, so the
  * drawn invoice and the saved record match. Printing and PDF output share one PrintDocument, whose
- * page handler draws the invoice on a single page.
+ * page handler draws the invoice and carries the line items that do not fit on to further pages.
  */
 using System;
 using System.Drawing;
@@ -48,6 +48,11 @@ internal sealed class frmInvoicePreview : Form
     /// Shared by PRINT and SAVE AS PDF; its PrintPage handler is attached in the constructor.
     /// </summary>
     private readonly PrintDocument document = new();
+    /// <summary>
+    /// The first line item of the page being printed. A page that runs out of room leaves it at
+    /// the first row it could not fit; it is 0 again once the last page is drawn.
+    /// </summary>
+    private int _printFrom;
 
     internal frmInvoicePreview(DatabaseManager db, BusinessInvoice invoice)
     {
@@ -114,8 +119,10 @@ internal sealed class frmInvoicePreview : Form
         preview.Dock = DockStyle.Fill;
         // The paint area is the panel width less 70, but never under 690: a client width of 800
         // gives 730, and 700 gives 690. DrawInvoice then caps it at 700 and sets the height to
-        // 850.
-        preview.Paint += (_, e) => DrawInvoice(e.Graphics, new Rectangle(25, 20, Math.Max(690, preview.ClientSize.Width - 70), 900), false);
+        // PageHeight. The scroll size covers the page and its shadow, and the page moves with the
+        // scroll position.
+        preview.AutoScrollMinSize = new Size(0, PageHeight + 50);
+        preview.Paint += (_, e) => DrawInvoice(e.Graphics, new Rectangle(25 + preview.AutoScrollPosition.X, 20 + preview.AutoScrollPosition.Y, Math.Max(690, preview.ClientSize.Width - 70), 900), false);
         Controls.Add(preview);
         // Docking follows z-order, so bringing the Fill panel to the front makes it dock last and
         // take only the space left below the two Top strips.
@@ -126,6 +133,8 @@ internal sealed class frmInvoicePreview : Form
         pdf.Click += (_, _) => SavePdf();
         close.Click += (_, _) => Close();
         document.PrintPage += Document_PrintPage;
+        // Every print job starts again from the first line item.
+        document.BeginPrint += (_, _) => _printFrom = 0;
     }
 
     private void SaveDetails()
@@ -229,18 +238,24 @@ private void SavePdf()
     private void Document_PrintPage(object? sender, PrintPageEventArgs e)
     {
         DrawInvoice(e.Graphics!, e.MarginBounds, true);
-        // The whole invoice is drawn on one page per print job.
-        e.HasMorePages = false;
+        // DrawInvoice leaves _printFrom above 0 when line items are left for another page.
+        e.HasMorePages = _printFrom > 0;
     }
+
+    /// <summary>
+    /// The on-screen page: 850 tall, or taller when the heading, the line items and the closing
+    /// blocks below them need more.
+    /// </summary>
+    private int PageHeight => Math.Max(850, 530 + 24 * _invoice.Items.Count);
 
     private void DrawInvoice(Graphics g, Rectangle bounds, bool printing)
     {
         g.Clear(printing ? Color.White : preview.BackColor);
         // When printing, the page's margin bounds are used as given. On screen, the page is at
-        // most 700 wide and always 850 tall, whatever height the caller passed.
+        // most 700 wide and PageHeight tall, whatever height the caller passed.
         Rectangle rect = printing
             ? bounds
-            : new Rectangle(bounds.X, bounds.Y, Math.Min(700, bounds.Width), 850);
+            : new Rectangle(bounds.X, bounds.Y, Math.Min(700, bounds.Width), PageHeight);
 
         if (!printing)
         {
@@ -263,6 +278,10 @@ private void SavePdf()
         using Font heading = new("Segoe UI", 9F, FontStyle.Bold);
         using Font normal = new("Segoe UI", 8.5F);
         using Font total = new("Segoe UI", 10F, FontStyle.Bold);
+        using Font closing = new("Georgia", 11F, FontStyle.Italic);
+        using Brush navyBrush = new SolidBrush(navy);
+        using Brush headerFill = new SolidBrush(Color.FromArgb(235, 238, 242));
+        using Pen rule = new(Color.FromArgb(190, 150, 60), 2);
 
         Image? logo = null;
 
@@ -302,14 +321,14 @@ private void SavePdf()
         g.DrawString(
             string.IsNullOrWhiteSpace(_invoice.BusinessName) ? "Business Book" : _invoice.BusinessName,
             business,
-            new SolidBrush(navy),
+            navyBrush,
             left + 82,
             y + 12);
 
-        g.DrawString("INVOICE", invoiceTitle, new SolidBrush(navy), left + width - 145, y + 10);
+        g.DrawString("INVOICE", invoiceTitle, navyBrush, left + width - 145, y + 10);
 
         y += 78;
-        g.DrawLine(new Pen(Color.FromArgb(190, 150, 60), 2), left, y, left + width, y);
+        g.DrawLine(rule, left, y, left + width, y);
         y += 20;
 
         g.DrawString("BILL TO", heading, Brushes.Black, left, y);
@@ -356,7 +375,7 @@ private void SavePdf()
 
         for (int i = 0; i < header.Length; i++)
         {
-            g.FillRectangle(new SolidBrush(Color.FromArgb(235, 238, 242)), x, y, cols[i], 24);
+            g.FillRectangle(headerFill, x, y, cols[i], 24);
             g.DrawRectangle(Pens.Gray, x, y, cols[i], 24);
             g.DrawString(header[i], heading, Brushes.Black, x + 4, y + 5);
             x += cols[i];
@@ -364,8 +383,14 @@ private void SavePdf()
 
         y += 24;
 
-        foreach (BusinessInvoiceItem item in _invoice.Items)
+        int first = printing ? _printFrom : 0, row = first;
+        if (printing) _printFrom = 0;
+        foreach (BusinessInvoiceItem item in _invoice.Items.Skip(first))
         {
+            // On paper a row that would run into the 210 pixels kept for the totals, notes and
+            // terms starts the next page, which repeats the heading. Each page takes at least one
+            // row.
+            if (printing && row > first && y + 24 > rect.Bottom - 210) { _printFrom = row; return; }
             x = left;
 
             string[] values =
@@ -388,6 +413,7 @@ private void SavePdf()
             }
 
             y += 24;
+            row++;
         }
 
         y += 15;
@@ -428,8 +454,8 @@ private void SavePdf()
         // the payment terms.
         g.DrawString(
             "Thank you for your business!",
-            new Font("Georgia", 11F, FontStyle.Italic),
-            new SolidBrush(navy),
+            closing,
+            navyBrush,
             left + width - 190,
             y);
     }

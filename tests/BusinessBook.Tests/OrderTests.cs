@@ -136,6 +136,50 @@ public class OrderTests : BookTestBase
     }
 
     [Fact]
+    public void InvoiceWithManyLinesScrollsToItsEndAndPrintsOnTwoPages()
+    {
+        using var book = new frmMain();
+        var db = Get<DatabaseManager>(book, "_databaseManager");
+        long customer = db.AddCustomer(new Customer { FullName = "Ana" });
+        long tart = db.AddMenuItem(new MenuProduct { ItemName = "Tart", Price = 4m });
+        var order = new BusinessOrder { CustomerId = customer, OrderStatus = "New", PaymentStatus = "Pending", Subtotal = 120m, Total = 120m };
+        for (int i = 0; i < 30; i++) order.Items.Add(new BusinessOrderItem { MenuItemId = tart, Quantity = 1, UnitPrice = 4m, LineTotal = 4m });
+        db.AddOrder(order);
+        Call(book, "ShowOrdersPage");
+        Color page = Color.Empty;
+        int[] belowThePage = Array.Empty<int>();
+        int pages = 0;
+        Answer<frmInvoicePreview>(preview =>
+        {
+            Panel panel = Get<Panel>(preview, "preview");
+            panel.AutoScrollPosition = new Point(0, int.MaxValue);
+            using var screen = new Bitmap(panel.Width, panel.Height);
+            panel.DrawToBitmap(screen, new Rectangle(Point.Empty, panel.Size));
+            page = screen.GetPixel(40, panel.ClientSize.Height - 40);
+            belowThePage = Enumerable.Range(0, panel.ClientSize.Width)
+                .SelectMany(x => Enumerable.Range(panel.ClientSize.Height - 15, 15).Select(y => screen.GetPixel(x, y).ToArgb())).Distinct().ToArray();
+
+            using var paper = new Bitmap(850, 1100);
+            using Graphics graphics = Graphics.FromImage(paper);
+            System.Drawing.Printing.PrintPageEventArgs paperPage;
+            do
+            {
+                paperPage = new(graphics, new Rectangle(100, 100, 650, 900), new Rectangle(0, 0, 850, 1100), null!);
+                Call(preview, "Document_PrintPage", null, paperPage);
+            } while (++pages < 5 && paperPage.HasMorePages);
+            Press(preview, "CLOSE");
+        });
+        Click(Get<Button>(book, "btnInvoice"));
+
+        // Scrolled to its end, the preview shows the page's foot, grown to hold every line, with
+        // nothing but the grey panel below it.
+        Assert.Equal(Color.White.ToArgb(), page.ToArgb());
+        Assert.Equal(Color.FromArgb(225, 225, 225).ToArgb(), Assert.Single(belowThePage));
+        // On paper, the lines that do not fit on the first page go on to a second.
+        Assert.Equal(2, pages);
+    }
+
+    [Fact]
     public void MarkOrderCompleteClosesTheWorkAndKeepsThePaymentStatus()
     {
         using var book = new frmMain();
