@@ -161,6 +161,8 @@ namespace BusinessBook
             // Enter runs Save with its name check, and Esc acts like CANCEL.
             AcceptButton = btnSave;
             CancelButton = btnCancel;
+            // The last preview image is released when the dialog closes, however it closes.
+            FormClosed += (_, _) => picLogo.Image?.Dispose();
 
             // A stored path is kept only if the file still exists. A blank path, or a file that
             // has since been removed, falls back to the default logo, so SelectedLogoPath is empty

@@ -189,17 +189,21 @@ public partial class frmMain : Form
     /// Starts the name at 28pt Georgia Bold and shrinks it 1pt at a time until PreferredWidth fits
     /// maxWidth or the size reaches 16pt. At 16pt a long name can still be wider than maxWidth.
     /// PreferredWidth is measured from the current text, so the text must be set before this is
-    /// called. Every step assigns a new Font.
+    /// called. Every step assigns a new Font and disposes the one it replaces.
     /// </summary>
     private void FitCoverBusinessName(int maxWidth)
     {
         float fontSize = 28f;
-        lblBookTitle!.Font = new Font("Georgia", fontSize, FontStyle.Bold);
+        Font replaced = lblBookTitle!.Font;
+        lblBookTitle.Font = new Font("Georgia", fontSize, FontStyle.Bold);
+        replaced.Dispose();
 
         while (lblBookTitle.PreferredWidth > maxWidth && fontSize > 16f)
         {
             fontSize -= 1f;
+            replaced = lblBookTitle.Font;
             lblBookTitle.Font = new Font("Georgia", fontSize, FontStyle.Bold);
+            replaced.Dispose();
         }
     }
     /// <summary>

@@ -86,6 +86,8 @@ namespace BusinessBook
                 // Enter presses SAVE, except in the description, where it starts a new line, and
                 // Escape presses CANCEL.
                 AcceptButton = btnSave; CancelButton = btnCancel;
+                // The preview image is released when the dialog closes, by SAVE or CANCEL.
+                FormClosed += (_, _) => picImagePreview.Image?.Dispose();
                 // The price is clamped into the control's range because setting
                 // NumericUpDown.Value outside Minimum to Maximum throws; a stored 1,500,000 shows
                 // as 1,000,000 and would be saved as that. The stored image path is kept even if
