@@ -488,9 +488,7 @@ namespace BusinessBook
             lblMenuItemTitle.Text = "NO MENU ITEM SELECTED\r\n";
             lblMenuItemDetails.Text = "Item ID:\r\nCategory:\r\nPrice:\r\nAvailable:";
             lblMenuDescription.Text = "";
-            Image? shown = picMenuItem.Image;
-            picMenuItem.Image = null;
-            shown?.Dispose();
+            LoadMenuItemImage(null);
         }
 
         /// <summary>
