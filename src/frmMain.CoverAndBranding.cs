@@ -23,9 +23,9 @@ namespace BusinessBook;
 public partial class frmMain : Form
 {
     /// <summary>
-    /// Gives the customer action buttons one shared look. The height is fixed at 28, so callers
-    /// vary only the width, for example 68 for NEW and 108 for VIEW ORDERS. Each call assigns a
-    /// newly created Font.
+    /// Gives the action buttons one shared look. The height is fixed at 28, so callers vary only
+    /// the width, for example 68 for NEW and 108 for VIEW ORDERS. Each call assigns a newly created
+    /// Font.
     /// </summary>
     private static void ConfigureActionButton(Button button, string text, Point location, int width)
     {
@@ -64,7 +64,7 @@ public partial class frmMain : Form
         ToolStripMenuItem aboutMenu = new("About");
 
         exitMenu.Click += (_, _) => Close();
-        bookSettingsMenu.Click += (_, _) => EditBusinessName();
+        bookSettingsMenu.Click += (_, _) => EditBookSettings();
         businessMenu.DropDownItems.Add(bookSettingsMenu);
         helpMenu.Click += (_, _) => { using frmHelp helpForm = new(); helpForm.ShowDialog(this); };
         aboutMenu.Click += (_, _) => { using frmAbout aboutForm = new(); aboutForm.ShowDialog(this); };
@@ -83,7 +83,7 @@ public partial class frmMain : Form
     /// into AppBranding, and only then redrawn, because ApplyBusinessBranding and the cover Paint
     /// handler read AppBranding, not the dialog.
     /// </summary>
-    private void EditBusinessName()
+    private void EditBookSettings()
     {
         using frmBusinessSettings businessForm = new(AppBranding.BusinessName, AppBranding.BusinessLogoPath, AppBranding.BookCoverColor);
         if (businessForm.ShowDialog(this) != DialogResult.OK) return;
@@ -170,11 +170,11 @@ public partial class frmMain : Form
 
         // These fixed tops line up with the etched divider drawn at y 493 in pnlCover_Paint: the
         // product title sits above it and the button at 510 sits below it.
-        const int copyrightY = 414;
+        const int titleY = 414;
         const int productY = 457;
         const int buttonY = 510;
 
-        lblBookTitle!.Top = copyrightY;
+        lblBookTitle!.Top = titleY;
         _lblCoverProductTitle!.Top = productY;
         btnOpenBook!.Top = buttonY;
 
@@ -217,14 +217,14 @@ public partial class frmMain : Form
         int width = Math.Max(1, button.Width);
         int height = Math.Max(1, button.Height);
         int diameter = Math.Min(radius * 2, Math.Min(width, height));
-        using GraphicsPath button_path = new();
-        button_path.AddArc(0, 0, diameter, diameter, 180, 90);
-        button_path.AddArc(width - diameter, 0, diameter, diameter, 270, 90);
-        button_path.AddArc(width - diameter, height - diameter, diameter, diameter, 0, 90);
-        button_path.AddArc(0, height - diameter, diameter, diameter, 90, 90);
-        button_path.CloseFigure();
+        using GraphicsPath buttonPath = new();
+        buttonPath.AddArc(0, 0, diameter, diameter, 180, 90);
+        buttonPath.AddArc(width - diameter, 0, diameter, diameter, 270, 90);
+        buttonPath.AddArc(width - diameter, height - diameter, diameter, diameter, 0, 90);
+        buttonPath.AddArc(0, height - diameter, diameter, diameter, 90, 90);
+        buttonPath.CloseFigure();
         button.Region?.Dispose();
-        button.Region = new Region(button_path);
+        button.Region = new Region(buttonPath);
     }
     /// <summary>
     /// Scales each channel by the factor, rounds it and clamps it to 0–255, so bright colours
@@ -370,7 +370,7 @@ public partial class frmMain : Form
         Color customersGreen = Color.FromArgb(42, 91, 47);
         Color customersInk = Color.FromArgb(52, 43, 32);
 
-        ConfigureOrderHeading(lblCustomersTitle!, "CUSTOMERS", new Point(28, 17), 18F);
+        ConfigureHeading(lblCustomersTitle!, "CUSTOMERS", new Point(28, 17), 18F);
         lblCustomersTitle!.ForeColor = customersGreen;
         AddCustomerControl(pnlLeftPage!, lblCustomersTitle);
 
@@ -403,7 +403,7 @@ public partial class frmMain : Form
         // _customerControls collection.
         AddRecordNavigator(pnlLeftPage!, dgvCustomers!, new Point(28, 357), _customerControls);
 
-        ConfigureOrderHeading(lblCustomerSummaryHeading!, "CUSTOMER SUMMARY", new Point(28, 394), 10F);
+        ConfigureHeading(lblCustomerSummaryHeading!, "CUSTOMER SUMMARY", new Point(28, 394), 10F);
         lblCustomerSummaryHeading!.ForeColor = customersGreen;
         AddCustomerControl(pnlLeftPage!, lblCustomerSummaryHeading);
         lblCustomerSummary!.Text = "Active: 19     Recent: 8     New this month: 4\r\nCustomers with open orders: 5";
@@ -416,7 +416,7 @@ public partial class frmMain : Form
 
         // From here on, the controls build the card on the right page, positioned in that panel's
         // own coordinates.
-        ConfigureOrderHeading(lblCustomerCardTitle!, "SARAH JOHNSON", new Point(26, 16), 16F);
+        ConfigureHeading(lblCustomerCardTitle!, "SARAH JOHNSON", new Point(26, 16), 16F);
         lblCustomerCardTitle!.ForeColor = customersGreen;
         AddCustomerControl(pnlRightPage!, lblCustomerCardTitle);
         lblCustomerId!.Text = "Customer ID: C0001";
@@ -427,7 +427,7 @@ public partial class frmMain : Form
         AddCustomerControl(pnlRightPage!, lblCustomerId);
         SetBookToolTip(lblCustomerId, "The application-generated Customer ID gives Orders, Appointments and Reports\r\na stable link to this customer record.");
 
-        ConfigureOrderHeading(lblContactHeading!, "CONTACT DETAILS", new Point(27, 76), 9.5F);
+        ConfigureHeading(lblContactHeading!, "CONTACT DETAILS", new Point(27, 76), 9.5F);
         lblContactHeading!.ForeColor = customersGreen;
         AddCustomerControl(pnlRightPage!, lblContactHeading);
         lblContactDetails!.Text = "Primary Phone:     (416) 555-0142\r\nAlternate Phone:   (416) 555-0198\r\nEmail:             sarah@example.com\r\nStreet Address:    128 Maple Avenue, Unit 4\r\nCity / Province:   Toronto, Ontario\r\nPostal / Country:  M4B 1B3, Canada";
@@ -439,7 +439,7 @@ public partial class frmMain : Form
         AddCustomerControl(pnlRightPage!, lblContactDetails);
         SetBookToolTip(lblContactDetails, "Complete user-entered customer contact record:\r\nfull street address, unit, city, province/state, postal/ZIP code, country,\r\nprimary phone, alternate phone and email.");
 
-        ConfigureOrderHeading(lblCustomerProfileHeading!, "CUSTOMER PROFILE", new Point(27, 207), 9.5F);
+        ConfigureHeading(lblCustomerProfileHeading!, "CUSTOMER PROFILE", new Point(27, 207), 9.5F);
         lblCustomerProfileHeading!.ForeColor = customersGreen;
         AddCustomerControl(pnlRightPage!, lblCustomerProfileHeading);
         lblCustomerProfile!.Text = "Customer Type:        Catering Client\r\nPreferred Contact:     Phone\r\nCompany / Organization: —";
@@ -460,14 +460,14 @@ public partial class frmMain : Form
         btnManageCustomerTypes!.Click += (_, _) => ShowUserListManager("Customer Types");
         btnManageContactMethods!.Click += (_, _) => ShowUserListManager("Preferred Contact Methods");
 
-        ConfigureOrderHeading(lblCustomerHistoryHeading!, "RECENT ORDERS", new Point(27, 286), 9.5F);
+        ConfigureHeading(lblCustomerHistoryHeading!, "RECENT ORDERS", new Point(27, 286), 9.5F);
         lblCustomerHistoryHeading!.ForeColor = customersGreen;
         AddCustomerControl(pnlRightPage!, lblCustomerHistoryHeading);
         ConfigureCustomerOrdersGrid();
         AddCustomerControl(pnlRightPage!, dgvCustomerOrders!);
         SetBookToolTip(dgvCustomerOrders!, "Every order of the selected customer, newest first.");
 
-        ConfigureOrderHeading(lblCustomerStatsHeading!, "BUSINESS WITH THIS CUSTOMER", new Point(27, 377), 9.2F);
+        ConfigureHeading(lblCustomerStatsHeading!, "BUSINESS WITH THIS CUSTOMER", new Point(27, 377), 9.2F);
         lblCustomerStatsHeading!.ForeColor = customersGreen;
         AddCustomerControl(pnlRightPage!, lblCustomerStatsHeading);
         lblCustomerStats!.Text = "Total Orders: 6     Lifetime Sales: $845.00     Last Order: Aug 29, 2026";
@@ -478,7 +478,7 @@ public partial class frmMain : Form
         lblCustomerStats.Location = new Point(29, 397);
         AddCustomerControl(pnlRightPage!, lblCustomerStats);
 
-        ConfigureOrderHeading(lblCustomerNotesHeading!, "NOTES / PREFERENCES", new Point(27, 416), 9.2F);
+        ConfigureHeading(lblCustomerNotesHeading!, "NOTES / PREFERENCES", new Point(27, 416), 9.2F);
         lblCustomerNotesHeading!.ForeColor = customersGreen;
         AddCustomerControl(pnlRightPage!, lblCustomerNotesHeading);
         lblCustomerNotes!.Text = "Prefers afternoon pickup. Call before delivery. Repeat birthday catering customer.";

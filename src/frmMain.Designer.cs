@@ -98,9 +98,9 @@ partial class frmMain
     private readonly Label lblAppointmentsTitle = new Label();
     private readonly Label lblAppointmentsCount = new Label();
     private readonly Label lblAppointmentsUpcomingHeading = new Label();
-    private readonly Label lblAppointmentsLaterHeading = new Label();
+    private readonly Label lblToDoHeading = new Label();
     private readonly DataGridView dgvAppointmentsUpcoming = new DataGridView();
-    private readonly DataGridView dgvAppointmentsLater = new DataGridView();
+    private readonly DataGridView dgvToDo = new DataGridView();
     private readonly Button btnNewAppointment = new Button();
     private readonly Button btnEditAppointment = new Button();
     private readonly Button btnDeleteAppointment = new Button();
@@ -116,7 +116,7 @@ partial class frmMain
     private readonly Label lblMenuItemDetailsHeading = new Label();
     private readonly Label lblMenuItemDetails = new Label();
     private readonly Label lblMenuDescriptionHeading = new Label();
-    private readonly TextBox lblMenuDescription = new TextBox();
+    private readonly TextBox txtMenuDescription = new TextBox();
     private readonly Button btnNewMenuItem = new Button();
     private readonly Button btnEditMenuItem = new Button();
     private readonly Button btnDeleteMenuItem = new Button();

@@ -17,7 +17,7 @@ public partial class frmMain
         var inkRed = Color.FromArgb(137, 67, 62);
         var inkBrown = Color.FromArgb(52, 43, 32);
 
-        ConfigureOrderHeading(lblExpensesTitle, "EXPENSES", new Point(28, 17), 18F);
+        ConfigureHeading(lblExpensesTitle, "EXPENSES", new Point(28, 17), 18F);
         lblExpensesTitle.ForeColor = inkRed;
         AddExpenseControl(pnlLeftPage, lblExpensesTitle);
 
@@ -27,7 +27,7 @@ public partial class frmMain
         lblExpensesCount.Location = new Point(318, 27);
         AddExpenseControl(pnlLeftPage, lblExpensesCount);
 
-        ConfigureOrderHeading(lblExpensesListHeading, "EXPENSE LEDGER", new Point(28, 60), 10F);
+        ConfigureHeading(lblExpensesListHeading, "EXPENSE LEDGER", new Point(28, 60), 10F);
         lblExpensesListHeading.ForeColor = inkRed;
         AddExpenseControl(pnlLeftPage, lblExpensesListHeading);
 
@@ -48,7 +48,7 @@ public partial class frmMain
         SetBookToolTip(dgvExpenses, "Business expenses entered in the book, newest first.\r\nSelect an expense to see its details.");
         AddRecordNavigator(pnlLeftPage, dgvExpenses, new Point(28, 364), _expenseControls);
 
-        ConfigureOrderHeading(lblExpensesSummaryHeading, "EXPENSE SUMMARY", new Point(28, 402), 10F);
+        ConfigureHeading(lblExpensesSummaryHeading, "EXPENSE SUMMARY", new Point(28, 402), 10F);
         lblExpensesSummaryHeading.ForeColor = inkRed;
         AddExpenseControl(pnlLeftPage, lblExpensesSummaryHeading);
 
@@ -59,13 +59,13 @@ public partial class frmMain
         lblExpensesSummary.Location = new Point(30, 426);
         AddExpenseControl(pnlLeftPage, lblExpensesSummary);
 
-        ConfigureOrderHeading(lblExpenseTitle, "NO EXPENSE SELECTED", new Point(28, 12), 12F);
+        ConfigureHeading(lblExpenseTitle, "NO EXPENSE SELECTED", new Point(28, 12), 12F);
         lblExpenseTitle.ForeColor = inkRed;
         lblExpenseTitle.AutoSize = false;
         lblExpenseTitle.Size = new Size(382, 44);
         AddExpenseControl(pnlRightPage, lblExpenseTitle);
 
-        ConfigureOrderHeading(lblExpenseDetailsHeading, "EXPENSE DETAILS", new Point(28, 62), 10F);
+        ConfigureHeading(lblExpenseDetailsHeading, "EXPENSE DETAILS", new Point(28, 62), 10F);
         lblExpenseDetailsHeading.ForeColor = inkRed;
         AddExpenseControl(pnlRightPage, lblExpenseDetailsHeading);
 
@@ -86,7 +86,7 @@ public partial class frmMain
         SetBookToolTip(btnManageExpenseCategory, "Expense categories are entered by the business.\r\nA typed category becomes reusable after the expense is saved.");
         SetBookToolTip(btnManageExpensePayment, "Payment methods are entered by the business.\r\nA typed method becomes reusable after the expense is saved.");
 
-        ConfigureOrderHeading(lblExpenseNotesHeading, "NOTES", new Point(28, 250), 10F);
+        ConfigureHeading(lblExpenseNotesHeading, "NOTES", new Point(28, 250), 10F);
         lblExpenseNotesHeading.ForeColor = inkRed;
         AddExpenseControl(pnlRightPage, lblExpenseNotesHeading);
 

@@ -35,7 +35,7 @@ public partial class frmMain
         // totals. The right panel hosts the image/detail/stock-level/notes
         // read-only fields and the New Item/Edit/Delete toolbar for the
         // selected stock record.
-        ConfigureOrderHeading(lblInventoryTitle, "INVENTORY", new Point(28, 17), 18F);
+        ConfigureHeading(lblInventoryTitle, "INVENTORY", new Point(28, 17), 18F);
         lblInventoryTitle.ForeColor = inkBlue;
         AddInventoryControl(pnlLeftPage, lblInventoryTitle);
 
@@ -46,7 +46,7 @@ public partial class frmMain
         lblInventoryCount.Location = new Point(338, 27);
         AddInventoryControl(pnlLeftPage, lblInventoryCount);
 
-        ConfigureOrderHeading(lblInventoryListHeading, "STOCK / SUPPLY INVENTORY", new Point(28, 60), 10F);
+        ConfigureHeading(lblInventoryListHeading, "STOCK / SUPPLY INVENTORY", new Point(28, 60), 10F);
         lblInventoryListHeading.ForeColor = inkBlue;
         AddInventoryControl(pnlLeftPage, lblInventoryListHeading);
 
@@ -58,7 +58,7 @@ public partial class frmMain
             "Select an item to see its stock level and storage details.");
         AddRecordNavigator(pnlLeftPage, dgvInventory, new Point(28, 364), _inventoryControls);
 
-        ConfigureOrderHeading(lblInventorySummaryHeading, "INVENTORY SUMMARY", new Point(28, 402), 10F);
+        ConfigureHeading(lblInventorySummaryHeading, "INVENTORY SUMMARY", new Point(28, 402), 10F);
         lblInventorySummaryHeading.ForeColor = inkBlue;
         AddInventoryControl(pnlLeftPage, lblInventorySummaryHeading);
 
@@ -73,7 +73,7 @@ public partial class frmMain
         // AutoSize is off and the label is 44 pixels tall so that the two-line title written by
         // UpdateSelectedInventoryItem (display code, then upper-cased name) wraps inside a fixed
         // box instead of growing over the image below.
-        ConfigureOrderHeading(lblInventoryItemTitle, "NO INVENTORY ITEM SELECTED", new Point(28, 12), 12F);
+        ConfigureHeading(lblInventoryItemTitle, "NO INVENTORY ITEM SELECTED", new Point(28, 12), 12F);
         lblInventoryItemTitle.ForeColor = inkBlue;
         lblInventoryItemTitle.AutoSize = false;
         lblInventoryItemTitle.Size = new Size(382, 44);
@@ -90,7 +90,7 @@ public partial class frmMain
             picInventoryItem,
             "Optional image for the selected ingredient, packaging item, or supply.");
 
-        ConfigureOrderHeading(lblInventoryDetailsHeading, "STOCK DETAILS", new Point(184, 62), 10F);
+        ConfigureHeading(lblInventoryDetailsHeading, "STOCK DETAILS", new Point(184, 62), 10F);
         lblInventoryDetailsHeading.ForeColor = inkBlue;
         AddInventoryControl(pnlRightPage, lblInventoryDetailsHeading);
 
@@ -110,7 +110,7 @@ public partial class frmMain
             "Inventory categories are created by the business.\r\n" +
             "A typed category becomes reusable after the item is saved.");
 
-        ConfigureOrderHeading(lblInventoryStockHeading, "STOCK LEVEL", new Point(28, 210), 10F);
+        ConfigureHeading(lblInventoryStockHeading, "STOCK LEVEL", new Point(28, 210), 10F);
         lblInventoryStockHeading.ForeColor = inkBlue;
         AddInventoryControl(pnlRightPage, lblInventoryStockHeading);
 
@@ -124,7 +124,7 @@ public partial class frmMain
             lblInventoryStock,
             "LOW STOCK is calculated automatically when Quantity on Hand reaches the user-entered Reorder Level.");
 
-        ConfigureOrderHeading(lblInventoryNotesHeading, "NOTES", new Point(28, 310), 10F);
+        ConfigureHeading(lblInventoryNotesHeading, "NOTES", new Point(28, 310), 10F);
         lblInventoryNotesHeading.ForeColor = inkBlue;
         AddInventoryControl(pnlRightPage, lblInventoryNotesHeading);
 

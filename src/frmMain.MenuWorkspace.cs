@@ -30,7 +30,7 @@ namespace BusinessBook
 
             // The title and the count label share the same top band: the count sits at x 319, to
             // the right of the title.
-            ConfigureOrderHeading(lblMenuTitle, "MENU", new Point(28, 17), 18F);
+            ConfigureHeading(lblMenuTitle, "MENU", new Point(28, 17), 18F);
             lblMenuTitle.ForeColor = green;
             AddMenuControl(pnlLeftPage, lblMenuTitle);
 
@@ -41,7 +41,7 @@ namespace BusinessBook
             lblMenuCount.Location = new Point(319, 27);
             AddMenuControl(pnlLeftPage, lblMenuCount);
 
-            ConfigureOrderHeading(lblMenuCatalogHeading, "PRODUCT / SERVICE CATALOG", new Point(28, 60), 10F);
+            ConfigureHeading(lblMenuCatalogHeading, "PRODUCT / SERVICE CATALOG", new Point(28, 60), 10F);
             lblMenuCatalogHeading.ForeColor = green;
             AddMenuControl(pnlLeftPage, lblMenuCatalogHeading);
 
@@ -60,7 +60,7 @@ namespace BusinessBook
             // The navigator sits at y 364, just below the grid's bottom edge (88 + 270 = 358).
             AddRecordNavigator(pnlLeftPage, dgvMenuItems, new Point(28, 364), _menuControls);
 
-            ConfigureOrderHeading(lblMenuSummaryHeading, "CATALOG SUMMARY", new Point(28, 402), 10F);
+            ConfigureHeading(lblMenuSummaryHeading, "CATALOG SUMMARY", new Point(28, 402), 10F);
             lblMenuSummaryHeading.ForeColor = green;
             AddMenuControl(pnlLeftPage, lblMenuSummaryHeading);
 
@@ -74,7 +74,7 @@ namespace BusinessBook
 
             // The detail title always has two lines, the item code and then the upper-cased name;
             // UpdateSelectedMenuItem and ClearMenuItemDetail keep that shape.
-            ConfigureOrderHeading(lblMenuItemTitle, "VV-D001\r\nVEGAN CHOCOLATE CAKE", new Point(28, 10), 12.5F);
+            ConfigureHeading(lblMenuItemTitle, "VV-D001\r\nVEGAN CHOCOLATE CAKE", new Point(28, 10), 12.5F);
             lblMenuItemTitle.ForeColor = green;
             AddMenuControl(pnlRightPage, lblMenuItemTitle);
 
@@ -87,7 +87,7 @@ namespace BusinessBook
             AddMenuControl(pnlRightPage, picMenuItem);
             SetBookToolTip(picMenuItem, "Product image stored with or linked to this menu item.\r\nThe image helps confirm the exact product while building an order.");
 
-            ConfigureOrderHeading(lblMenuItemDetailsHeading, "ITEM DETAILS", new Point(196, 61), 10F);
+            ConfigureHeading(lblMenuItemDetailsHeading, "ITEM DETAILS", new Point(196, 61), 10F);
             lblMenuItemDetailsHeading.ForeColor = green;
             AddMenuControl(pnlRightPage, lblMenuItemDetailsHeading);
 
@@ -107,26 +107,26 @@ namespace BusinessBook
             AddMenuControl(pnlRightPage, btnManageMenuCategories);
             SetBookToolTip(btnManageMenuCategories, "Manage the user-defined product/category list.\r\nAdd, edit or delete categories without changing program code.");
 
-            ConfigureOrderHeading(lblMenuDescriptionHeading, "DESCRIPTION", new Point(28, 230), 10F);
+            ConfigureHeading(lblMenuDescriptionHeading, "DESCRIPTION", new Point(28, 230), 10F);
             lblMenuDescriptionHeading.ForeColor = green;
             AddMenuControl(pnlRightPage, lblMenuDescriptionHeading);
 
-            lblMenuDescription.Text = "Rich vegan chocolate layer cake with chocolate frosting.\r\nProduct descriptions are entered by the business and can be\r\nas detailed as needed for ordering and customer reference.";
+            txtMenuDescription.Text = "Rich vegan chocolate layer cake with chocolate frosting.\r\nProduct descriptions are entered by the business and can be\r\nas detailed as needed for ordering and customer reference.";
             // Although it is named like a label, this control is a read-only multiline text box,
             // so long descriptions can scroll instead of being cut off.
-            lblMenuDescription.Multiline = true;
-            lblMenuDescription.ReadOnly = true;
-            lblMenuDescription.WordWrap = true;
-            lblMenuDescription.ScrollBars = ScrollBars.Vertical;
-            lblMenuDescription.BorderStyle = BorderStyle.FixedSingle;
-            lblMenuDescription.BackColor = Color.FromArgb(252, 245, 224);
-            lblMenuDescription.Size = new Size(365, 105);
-            lblMenuDescription.Font = new Font("Segoe UI", 9F);
-            lblMenuDescription.ForeColor = brown;
-            lblMenuDescription.Location = new Point(30, 257);
+            txtMenuDescription.Multiline = true;
+            txtMenuDescription.ReadOnly = true;
+            txtMenuDescription.WordWrap = true;
+            txtMenuDescription.ScrollBars = ScrollBars.Vertical;
+            txtMenuDescription.BorderStyle = BorderStyle.FixedSingle;
+            txtMenuDescription.BackColor = Color.FromArgb(252, 245, 224);
+            txtMenuDescription.Size = new Size(365, 105);
+            txtMenuDescription.Font = new Font("Segoe UI", 9F);
+            txtMenuDescription.ForeColor = brown;
+            txtMenuDescription.Location = new Point(30, 257);
             // Keeps the read-only description out of the tab order.
-            lblMenuDescription.TabStop = false;
-            AddMenuControl(pnlRightPage, lblMenuDescription);
+            txtMenuDescription.TabStop = false;
+            AddMenuControl(pnlRightPage, txtMenuDescription);
 
             ConfigureActionButton(btnNewMenuItem, "NEW ITEM", new Point(28, 400), 92);
             ConfigureActionButton(btnEditMenuItem, "EDIT", new Point(126, 400), 72);
@@ -233,7 +233,7 @@ namespace BusinessBook
                 $"Category:    {item.Category}\r\n" +
                 $"Price:       {item.Price:C2}\r\n" +
                 $"Available:   {(item.IsAvailable ? "Yes" : "No")}";
-            lblMenuDescription.Text = item.Description;
+            txtMenuDescription.Text = item.Description;
             LoadMenuItemImage(item.ImagePath);
         }
 
@@ -487,7 +487,7 @@ namespace BusinessBook
         {
             lblMenuItemTitle.Text = "NO MENU ITEM SELECTED\r\n";
             lblMenuItemDetails.Text = "Item ID:\r\nCategory:\r\nPrice:\r\nAvailable:";
-            lblMenuDescription.Text = "";
+            txtMenuDescription.Text = "";
             LoadMenuItemImage(null);
         }
 
@@ -501,7 +501,7 @@ namespace BusinessBook
             var goldenrod = Color.FromArgb(151, 115, 43);
             var brown = Color.FromArgb(52, 43, 32);
 
-            ConfigureOrderHeading(lblNotesTitle, "NOTES", new Point(28, 17), 18F);
+            ConfigureHeading(lblNotesTitle, "NOTES", new Point(28, 17), 18F);
             lblNotesTitle.ForeColor = goldenrod;
             AddNoteControl(pnlLeftPage, lblNotesTitle);
 
@@ -512,7 +512,7 @@ namespace BusinessBook
             lblNotesCount.Location = new Point(340, 27);
             AddNoteControl(pnlLeftPage, lblNotesCount);
 
-            ConfigureOrderHeading(lblNotesListHeading, "NOTE INDEX", new Point(28, 60), 10F);
+            ConfigureHeading(lblNotesListHeading, "NOTE INDEX", new Point(28, 60), 10F);
             lblNotesListHeading.ForeColor = goldenrod;
             AddNoteControl(pnlLeftPage, lblNotesListHeading);
 
@@ -530,7 +530,7 @@ namespace BusinessBook
             lblNotesHint.Location = new Point(30, 405);
             AddNoteControl(pnlLeftPage, lblNotesHint);
 
-            ConfigureOrderHeading(lblNoteTitle, "NO NOTE SELECTED", new Point(28, 17), 12F);
+            ConfigureHeading(lblNoteTitle, "NO NOTE SELECTED", new Point(28, 17), 12F);
             lblNoteTitle.ForeColor = goldenrod;
             AddNoteControl(pnlRightPage, lblNoteTitle);
 
@@ -548,7 +548,7 @@ namespace BusinessBook
             // created by typing it on a note and saving.
             btnManageNoteCategory.Click += (_, _) => ShowTeachingTip(btnManageNoteCategory, "Add a category from NEW NOTE.\r\nAfter SAVE, it becomes reusable in the Category list.");
 
-            ConfigureOrderHeading(lblNoteBodyHeading, "NOTE", new Point(28, 112), 10F);
+            ConfigureHeading(lblNoteBodyHeading, "NOTE", new Point(28, 112), 10F);
             lblNoteBodyHeading.ForeColor = goldenrod;
             AddNoteControl(pnlRightPage, lblNoteBodyHeading);
 
@@ -559,7 +559,7 @@ namespace BusinessBook
             lblNoteBody.Location = new Point(30, 140);
             AddNoteControl(pnlRightPage, lblNoteBody);
 
-            ConfigureOrderHeading(lblNoteLinkedHeading, "LINKED TO", new Point(28, 325), 10F);
+            ConfigureHeading(lblNoteLinkedHeading, "LINKED TO", new Point(28, 325), 10F);
             lblNoteLinkedHeading.ForeColor = goldenrod;
             AddNoteControl(pnlRightPage, lblNoteLinkedHeading);
 

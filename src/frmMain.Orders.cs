@@ -229,7 +229,7 @@ public partial class frmMain
     /// <summary>
     /// Closes the work on the order only; its payment status stays as it was.
     /// </summary>
-    private void btnCompleteOrder_Click(object? sender, EventArgs e)
+    private void btnMarkComplete_Click(object? sender, EventArgs e)
     {
         long? id = SelectedTag(dgvOrders);
         BusinessOrder? order = id.HasValue ? _databaseManager.GetOrder(id.Value) : null;

@@ -30,9 +30,9 @@ public partial class frmMain
         bookToolTip.IsBalloon = true;
         bookToolTip.ToolTipIcon = ToolTipIcon.Info;
         bookToolTip.ToolTipTitle = AppBranding.ToolTipTitle;
-        // Headings go through ConfigureOrderHeading with their text, position and font size. Their
+        // Headings go through ConfigureHeading with their text, position and font size. Their
         // colour is set separately afterwards.
-        ConfigureOrderHeading(lblOrdersTitle, "ORDERS", new Point(28, 17), 18F);
+        ConfigureHeading(lblOrdersTitle, "ORDERS", new Point(28, 17), 18F);
         lblOrdersTitle.ForeColor = leafGreen;
         AddOrderControl(pnlLeftPage, lblOrdersTitle);
 
@@ -67,7 +67,7 @@ public partial class frmMain
         // be shown and hidden with the rest of the workspace.
         AddRecordNavigator(pnlLeftPage, dgvOrders, new Point(28, 351), _ordersControls);
 
-        ConfigureOrderHeading(lblStatusSummaryHeading, "STATUS SUMMARY", new Point(28, 388), 10F);
+        ConfigureHeading(lblStatusSummaryHeading, "STATUS SUMMARY", new Point(28, 388), 10F);
         lblStatusSummaryHeading.ForeColor = leafGreen;
         AddOrderControl(pnlLeftPage, lblStatusSummaryHeading);
 
@@ -81,7 +81,7 @@ public partial class frmMain
         lblStatusSummary.Location = new Point(30, 414);
         AddOrderControl(pnlLeftPage, lblStatusSummary);
 
-        ConfigureOrderHeading(lblOrderTitle, "ORDER #1008", new Point(26, 16), 14F);
+        ConfigureHeading(lblOrderTitle, "ORDER #1008", new Point(26, 16), 14F);
         lblOrderTitle.ForeColor = leafGreen;
         AddOrderControl(pnlRightPage, lblOrderTitle);
 
@@ -122,7 +122,7 @@ public partial class frmMain
         AddOrderControl(pnlRightPage, picOrderProduct);
         SetBookToolTip(picOrderProduct, "Product image for the selected order item. Images will be linked to product records in the database.");
 
-        ConfigureOrderHeading(lblOrderDetailsHeading, "ORDER DETAILS", new Point(27, 105), 9.5F);
+        ConfigureHeading(lblOrderDetailsHeading, "ORDER DETAILS", new Point(27, 105), 9.5F);
         lblOrderDetailsHeading.ForeColor = leafGreen;
         AddOrderControl(pnlRightPage, lblOrderDetailsHeading);
 
@@ -161,7 +161,7 @@ public partial class frmMain
 
         // The item list starts at y=208, below the details block, which ends at about 204
         // (126+78).
-        ConfigureOrderHeading(lblOrderItemsHeading, "ITEMS ORDERED", new Point(27, 208), 9.5F);
+        ConfigureHeading(lblOrderItemsHeading, "ITEMS ORDERED", new Point(27, 208), 9.5F);
         lblOrderItemsHeading.ForeColor = leafGreen;
         AddOrderControl(pnlRightPage, lblOrderItemsHeading);
         ConfigureOrderItemsGrid();
@@ -170,7 +170,7 @@ public partial class frmMain
 
         // Payment and order amounts belong together on the same order form.
         // Payment status is intentionally separate from Order Status.
-        ConfigureOrderHeading(lblPaymentHeading, "PAYMENT", new Point(27, 354), 9.2F);
+        ConfigureHeading(lblPaymentHeading, "PAYMENT", new Point(27, 354), 9.2F);
         lblPaymentHeading.ForeColor = leafGreen;
         AddOrderControl(pnlRightPage, lblPaymentHeading);
 
@@ -189,7 +189,7 @@ public partial class frmMain
         ConfigureManageButton(btnManagePaymentStatuses, new Point(207, 391), "Manage Payment Status choices");
         AddOrderControl(pnlRightPage, btnManagePaymentStatuses);
 
-        ConfigureOrderHeading(lblOrderSummaryHeading, "ORDER SUMMARY", new Point(240, 354), 9.2F);
+        ConfigureHeading(lblOrderSummaryHeading, "ORDER SUMMARY", new Point(240, 354), 9.2F);
         lblOrderSummaryHeading.ForeColor = leafGreen;
         AddOrderControl(pnlRightPage, lblOrderSummaryHeading);
 
@@ -203,7 +203,7 @@ public partial class frmMain
         lblOrderSummary.Location = new Point(242, 375);
         AddOrderControl(pnlRightPage, lblOrderSummary);
 
-        ConfigureOrderHeading(lblOrderNotesHeading, "NOTES", new Point(27, 405), 9.2F);
+        ConfigureHeading(lblOrderNotesHeading, "NOTES", new Point(27, 405), 9.2F);
         lblOrderNotesHeading.ForeColor = leafGreen;
         AddOrderControl(pnlRightPage, lblOrderNotesHeading);
 
@@ -230,9 +230,7 @@ public partial class frmMain
         SetBookToolTipInsideForm(btnMarkComplete, "Mark the selected order complete. This closes the order/work only; payment status remains separate.");
         btnNewOrder.Click += btnNewOrder_Click;
         btnEditOrder.Click += btnEditOrder_Click;
-        // The MARK ORDER COMPLETE button is wired to btnCompleteOrder_Click, whose name differs
-        // from the button's.
-        btnMarkComplete.Click += btnCompleteOrder_Click;
+        btnMarkComplete.Click += btnMarkComplete_Click;
         // All four manage buttons show the same information message, differing only in the list
         // name on its first line.
         btnManageEventTypes.Click += (_, _) => ShowUserListManager("Event / Order Types");

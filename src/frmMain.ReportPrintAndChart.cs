@@ -187,7 +187,7 @@ namespace BusinessBook
                 break;
             case "TO-DO":
                 ShowAppointmentsPage();
-                SelectRowByTag(dgvAppointmentsLater, recordId);
+                SelectRowByTag(dgvToDo, recordId);
                 break;
             case "MENU":
                 ShowMenuPage();

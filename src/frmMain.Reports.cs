@@ -27,11 +27,11 @@ namespace BusinessBook
         /// </summary>
         private void InitializeReportsWorkspace()
         {
-            var accentMaroon = Color.FromArgb(72, 76, 82);
+            var reportsGray = Color.FromArgb(72, 76, 82);
             var darkInk = Color.FromArgb(52, 43, 32);
 
-            ConfigureOrderHeading(lblReportsTitle, "REPORTS", new Point(28, 17), 18F);
-            lblReportsTitle.ForeColor = accentMaroon;
+            ConfigureHeading(lblReportsTitle, "REPORTS", new Point(28, 17), 18F);
+            lblReportsTitle.ForeColor = reportsGray;
             AddReportControl(pnlLeftPage, lblReportsTitle);
 
             lblReportsHint.Text = "Choose a report to turn the book's data into a useful business summary.";
@@ -60,8 +60,8 @@ namespace BusinessBook
                 dgvReportTypes.Rows[0].Selected = true;
             SetBookToolTip(dgvReportTypes, "Select the business information you want summarized.\r\nReports use only records entered by the user.");
 
-            ConfigureOrderHeading(lblReportRangeHeading, "REPORT PERIOD", new Point(28, 335), 10F);
-            lblReportRangeHeading.ForeColor = accentMaroon;
+            ConfigureHeading(lblReportRangeHeading, "REPORT PERIOD", new Point(28, 335), 10F);
+            lblReportRangeHeading.ForeColor = reportsGray;
             AddReportControl(pnlLeftPage, lblReportRangeHeading);
 
             // The run of spaces pushes "To" toward x = 220, where dtpReportTo sits, so the single
@@ -93,8 +93,8 @@ namespace BusinessBook
             AddReportControl(pnlLeftPage, btnRunReport);
             SetBookToolTip(btnRunReport, "Build the selected report for this date range.");
 
-            ConfigureOrderHeading(lblReportPreviewTitle, "SALES SUMMARY", new Point(28, 17), 15F);
-            lblReportPreviewTitle.ForeColor = accentMaroon;
+            ConfigureHeading(lblReportPreviewTitle, "SALES SUMMARY", new Point(28, 17), 15F);
+            lblReportPreviewTitle.ForeColor = reportsGray;
             AddReportControl(pnlRightPage, lblReportPreviewTitle);
 
             lblReportPreviewPeriod.AutoSize = true;
@@ -103,8 +103,8 @@ namespace BusinessBook
             lblReportPreviewPeriod.Location = new Point(30, 52);
             AddReportControl(pnlRightPage, lblReportPreviewPeriod);
 
-            ConfigureOrderHeading(lblReportSummaryHeading, "SUMMARY", new Point(28, 82), 10F);
-            lblReportSummaryHeading.ForeColor = accentMaroon;
+            ConfigureHeading(lblReportSummaryHeading, "SUMMARY", new Point(28, 82), 10F);
+            lblReportSummaryHeading.ForeColor = reportsGray;
             AddReportControl(pnlRightPage, lblReportSummaryHeading);
 
             lblReportSummary.AutoSize = false;
@@ -114,8 +114,8 @@ namespace BusinessBook
             lblReportSummary.Location = new Point(30, 108);
             AddReportControl(pnlRightPage, lblReportSummary);
 
-            ConfigureOrderHeading(lblReportChartHeading, "CHART", new Point(28, 220), 10F);
-            lblReportChartHeading.ForeColor = accentMaroon;
+            ConfigureHeading(lblReportChartHeading, "CHART", new Point(28, 220), 10F);
+            lblReportChartHeading.ForeColor = reportsGray;
             AddReportControl(pnlRightPage, lblReportChartHeading);
 
             pnlReportChart.Location = new Point(30, 246);
@@ -126,8 +126,8 @@ namespace BusinessBook
             AddReportControl(pnlRightPage, pnlReportChart);
             SetBookToolTip(pnlReportChart, "Visual preview built from the same live data as the summary.");
 
-            ConfigureOrderHeading(lblReportHighlightsHeading, "HIGHLIGHTS", new Point(28, 398), 10F);
-            lblReportHighlightsHeading.ForeColor = accentMaroon;
+            ConfigureHeading(lblReportHighlightsHeading, "HIGHLIGHTS", new Point(28, 398), 10F);
+            lblReportHighlightsHeading.ForeColor = reportsGray;
             AddReportControl(pnlRightPage, lblReportHighlightsHeading);
 
             lblReportHighlights.AutoSize = false;

@@ -23,7 +23,7 @@ public partial class frmMain
         // All other section groups and the home labels are hidden before this one is shown, so
         // only one section's controls are ever visible at once.
         SetRealBookPageColors();
-        SetLegacyPageControlsVisible(false);
+        SetHomePageControlsVisible(false);
         SetOrdersWorkspaceVisible(false);
         SetCustomersWorkspaceVisible(true);
         SetAppointmentsWorkspaceVisible(false);
@@ -51,7 +51,7 @@ public partial class frmMain
     private void ShowAppointmentsPage()
     {
         SetRealBookPageColors();
-        SetLegacyPageControlsVisible(false);
+        SetHomePageControlsVisible(false);
         SetOrdersWorkspaceVisible(false);
         SetCustomersWorkspaceVisible(false);
         SetAppointmentsWorkspaceVisible(true);
@@ -72,7 +72,7 @@ public partial class frmMain
     private void ShowMenuPage()
     {
         SetRealBookPageColors();
-        SetLegacyPageControlsVisible(false);
+        SetHomePageControlsVisible(false);
         SetOrdersWorkspaceVisible(false);
         SetCustomersWorkspaceVisible(false);
         SetAppointmentsWorkspaceVisible(false);
@@ -91,7 +91,7 @@ public partial class frmMain
     private void ShowInventoryPage()
     {
         SetRealBookPageColors();
-        SetLegacyPageControlsVisible(false);
+        SetHomePageControlsVisible(false);
         SetOrdersWorkspaceVisible(false);
         SetCustomersWorkspaceVisible(false);
         SetAppointmentsWorkspaceVisible(false);
@@ -110,7 +110,7 @@ public partial class frmMain
     private void ShowExpensesPage()
     {
         SetRealBookPageColors();
-        SetLegacyPageControlsVisible(false);
+        SetHomePageControlsVisible(false);
         SetOrdersWorkspaceVisible(false);
         SetCustomersWorkspaceVisible(false);
         SetAppointmentsWorkspaceVisible(false);
@@ -129,7 +129,7 @@ public partial class frmMain
     private void ShowNotesPage()
     {
         SetRealBookPageColors();
-        SetLegacyPageControlsVisible(false);
+        SetHomePageControlsVisible(false);
         SetOrdersWorkspaceVisible(false);
         SetCustomersWorkspaceVisible(false);
         SetAppointmentsWorkspaceVisible(false);
@@ -149,7 +149,7 @@ public partial class frmMain
     private void ShowReportsPage()
     {
         SetRealBookPageColors();
-        SetLegacyPageControlsVisible(false);
+        SetHomePageControlsVisible(false);
         SetOrdersWorkspaceVisible(false);
         SetCustomersWorkspaceVisible(false);
         SetAppointmentsWorkspaceVisible(false);
@@ -656,9 +656,9 @@ public partial class frmMain
     /// These fixed home-dashboard labels, including the attention lines, are hidden by every
     /// Show*Page method above and shown only when true is passed.
     /// </summary>
-    private void SetLegacyPageControlsVisible(bool visible)
+    private void SetHomePageControlsVisible(bool visible)
     {
-        Control[] legacyControls =
+        Control[] homeControls =
         [
             lblHomeTitle,
             lblHomeDate,
@@ -684,7 +684,7 @@ public partial class frmMain
             lblAttention3
         ];
     
-        foreach (Control control in legacyControls)
+        foreach (Control control in homeControls)
         {
             control.Visible = visible;
         }
@@ -724,7 +724,7 @@ public partial class frmMain
     /// <summary>
     /// Headings use bold Georgia at the given size, with AutoSize so the label fits its text.
     /// </summary>
-    private static void ConfigureOrderHeading(Label label, string text, Point location, float size)
+    private static void ConfigureHeading(Label label, string text, Point location, float size)
     {
         label.Text = text;
         label.AutoSize = true;

@@ -46,7 +46,7 @@ public partial class frmMain : Form
         InitializeReportsWorkspace();
         // Runs after every workspace initializer, so the cleared grids and blank-book text it
         // applies are the last values set before the cover appears.
-        InitializeDatabasePhaseOne();
+        StartDatabase();
         CreateApplicationMenu();
 
         // The form opens on the cover even when database startup failed, because that failure is
@@ -116,7 +116,7 @@ public partial class frmMain : Form
     // This starts the database without changing the app's visual design.
     // The outer try/catch keeps a path or permission problem from opening the
     // application with an unexplained startup failure.
-    private void InitializeDatabasePhaseOne()
+    private void StartDatabase()
     {
         // Branding and the blank state sit inside the same try. If an earlier call throws, the
         // later steps are skipped, so ApplyBlankBookState does not run.
@@ -164,7 +164,7 @@ public partial class frmMain : Form
         dgvCustomers.Rows.Clear();
         dgvCustomerOrders.Rows.Clear();
         dgvAppointmentsUpcoming.Rows.Clear();
-        dgvAppointmentsLater.Rows.Clear();
+        dgvToDo.Rows.Clear();
         dgvMenuItems.Rows.Clear();
         dgvInventory.Rows.Clear();
         dgvExpenses.Rows.Clear();
@@ -189,8 +189,7 @@ public partial class frmMain : Form
         lblMenuSummary.Text = "No menu items entered yet.";
         lblMenuItemTitle.Text = "NO MENU ITEM SELECTED";
         lblMenuItemDetails.Text = string.Empty;
-        // lblMenuDescription is a TextBox despite its prefix; setting Text behaves the same.
-        lblMenuDescription.Text = "Your menu is blank. Use NEW ITEM to build it.";
+        txtMenuDescription.Text = "Your menu is blank. Use NEW ITEM to build it.";
         picMenuItem.Image = null;
         lblInventoryCount.Text = "Products: 0";
         lblInventorySummary.Text = "No inventory items entered yet.";
@@ -253,15 +252,14 @@ public partial class frmMain : Form
     }
 
     /// <summary>
-    /// The legacy page controls form the home dashboard, so they are shown and every workspace is
-    /// hidden. Fixed headings are rewritten on each visit, and RefreshHomeOrderDashboard then fills
-    /// in the order figures.
+    /// The home dashboard's controls are shown and every workspace is hidden. Fixed headings are
+    /// rewritten on each visit, and RefreshHomeOrderDashboard then fills in the order figures.
     /// </summary>
     private void ShowHomePage()
     {
         SetRealBookPageColors();
 
-        SetLegacyPageControlsVisible(true);
+        SetHomePageControlsVisible(true);
         SetOrdersWorkspaceVisible(false);
         SetCustomersWorkspaceVisible(false);
         SetAppointmentsWorkspaceVisible(false);
@@ -300,7 +298,7 @@ public partial class frmMain : Form
     private void ShowOrdersPage()
     {
         SetRealBookPageColors();
-        SetLegacyPageControlsVisible(false);
+        SetHomePageControlsVisible(false);
         SetOrdersWorkspaceVisible(true);
         SetCustomersWorkspaceVisible(false);
         SetAppointmentsWorkspaceVisible(false);

@@ -62,14 +62,14 @@ namespace BusinessBook
         /// </summary>
         private void InitializeAppointmentsWorkspace()
         {
-            var therapeuticGreen = Color.FromArgb(42, 91, 47);
+            var appointmentsGreen = Color.FromArgb(42, 91, 47);
             var ink = Color.FromArgb(52, 43, 32);
             // The title fills the top row of the left page, so the count opens the right page's
             // top row. The title's & is shown as it is, not taken as a mnemonic.
-            ConfigureOrderHeading(lblAppointmentsTitle, "APPOINTMENTS & TO-DO",
+            ConfigureHeading(lblAppointmentsTitle, "APPOINTMENTS & TO-DO",
                 new Point(28, 17), 18f);
             lblAppointmentsTitle.UseMnemonic = false;
-            lblAppointmentsTitle.ForeColor = therapeuticGreen;
+            lblAppointmentsTitle.ForeColor = appointmentsGreen;
             AddAppointmentControl(pnlLeftPage, lblAppointmentsTitle);
 
             // Placeholder text only; LoadAppointmentsFromDatabase overwrites it with the real row
@@ -82,9 +82,9 @@ namespace BusinessBook
             lblAppointmentsCount.Location = new Point(28, 27);
             AddAppointmentControl(pnlRightPage, lblAppointmentsCount);
 
-            ConfigureOrderHeading(lblAppointmentsUpcomingHeading,
+            ConfigureHeading(lblAppointmentsUpcomingHeading,
                 "UPCOMING APPOINTMENTS", new Point(28, 60), 10f);
-            lblAppointmentsUpcomingHeading.ForeColor = therapeuticGreen;
+            lblAppointmentsUpcomingHeading.ForeColor = appointmentsGreen;
             AddAppointmentControl(pnlLeftPage, lblAppointmentsUpcomingHeading);
             // The grid starts at y 88 and is 252 tall (from ConfigureScheduleGridBase), so it ends
             // at y 340, just above the navigator at y 347.
@@ -100,15 +100,15 @@ namespace BusinessBook
 
             // Uses the same coordinates as the upcoming heading, but sits on the right page, so
             // the two page layouts mirror each other.
-            ConfigureOrderHeading(lblAppointmentsLaterHeading, "TO-DO",
+            ConfigureHeading(lblToDoHeading, "TO-DO",
                 new Point(28, 60), 10f);
-            lblAppointmentsLaterHeading.ForeColor = therapeuticGreen;
-            AddAppointmentControl(pnlRightPage, lblAppointmentsLaterHeading);
-            ConfigureToDoGrid(dgvAppointmentsLater, new Point(28, 88));
-            AddAppointmentControl(pnlRightPage, dgvAppointmentsLater);
-            SetBookToolTip(dgvAppointmentsLater,
+            lblToDoHeading.ForeColor = appointmentsGreen;
+            AddAppointmentControl(pnlRightPage, lblToDoHeading);
+            ConfigureToDoGrid(dgvToDo, new Point(28, 88));
+            AddAppointmentControl(pnlRightPage, dgvToDo);
+            SetBookToolTip(dgvToDo,
                 "Lightweight business reminders stored beside the appointment schedule.");
-            AddRecordNavigator(pnlRightPage, dgvAppointmentsLater,
+            AddRecordNavigator(pnlRightPage, dgvToDo,
                 new Point(28, 347), _appointmentControls);
 
             // The button x positions follow from the widths plus a 6-pixel gap: 28 + 120 + 6 =
@@ -276,17 +276,17 @@ namespace BusinessBook
                     now, warningLimit);
             }
 
-            dgvAppointmentsLater.Rows.Clear();
+            dgvToDo.Rows.Clear();
             foreach (var item in _databaseManager.GetToDoItems())
             {
                 // A to-do without a due date shows "—" and skips date shading, since there is no
                 // date to compare.
-                int row = dgvAppointmentsLater.Rows.Add(
+                int row = dgvToDo.Rows.Add(
                     item.DueDateTime?.ToString("MMM dd") ?? "—",
                     item.TaskText,
                     item.Priority,
                     item.Status);
-                var dataRow = dgvAppointmentsLater.Rows[row];
+                var dataRow = dgvToDo.Rows[row];
                 dataRow.Tag = item.Id;
                 if (item.DueDateTime.HasValue)
                 {
@@ -298,7 +298,7 @@ namespace BusinessBook
             // The counts come from the grid rows just added, so they always match what is
             // displayed.
             lblAppointmentsCount.Text =
-                $"Appointments: {dgvAppointmentsUpcoming.Rows.Count}   To-Do: {dgvAppointmentsLater.Rows.Count}";
+                $"Appointments: {dgvAppointmentsUpcoming.Rows.Count}   To-Do: {dgvToDo.Rows.Count}";
             // Selecting the first row means Edit and Delete work right after a load without a
             // click. SelectedTag depends on SelectedRows not being empty.
             if (dgvAppointmentsUpcoming.Rows.Count > 0)
@@ -307,11 +307,11 @@ namespace BusinessBook
                 dgvAppointmentsUpcoming.CurrentCell =
                     dgvAppointmentsUpcoming.Rows[0].Cells[0];
             }
-            if (dgvAppointmentsLater.Rows.Count > 0)
+            if (dgvToDo.Rows.Count > 0)
             {
-                dgvAppointmentsLater.Rows[0].Selected = true;
-                dgvAppointmentsLater.CurrentCell =
-                    dgvAppointmentsLater.Rows[0].Cells[0];
+                dgvToDo.Rows[0].Selected = true;
+                dgvToDo.CurrentCell =
+                    dgvToDo.Rows[0].Cells[0];
             }
         }
 
@@ -457,12 +457,12 @@ namespace BusinessBook
             long id = _databaseManager.AddToDoItem(dialog.ToDo);
             PersistToDoLookups(dialog.ToDo);
             LoadAppointmentsFromDatabase();
-            SelectRowByTag(dgvAppointmentsLater, id);
+            SelectRowByTag(dgvToDo, id);
         }
 
         private void EditSelectedToDoRecord()
         {
-            long? id = SelectedTag(dgvAppointmentsLater);
+            long? id = SelectedTag(dgvToDo);
             if (id is null)
             {
                 ShowTeachingTip(btnEditToDo,
@@ -483,12 +483,12 @@ namespace BusinessBook
             _databaseManager.UpdateToDoItem(dialog.ToDo);
             PersistToDoLookups(dialog.ToDo);
             LoadAppointmentsFromDatabase();
-            SelectRowByTag(dgvAppointmentsLater, id.Value);
+            SelectRowByTag(dgvToDo, id.Value);
         }
 
         private void DeleteSelectedToDoRecord()
         {
-            long? id = SelectedTag(dgvAppointmentsLater);
+            long? id = SelectedTag(dgvToDo);
             if (id is null)
             {
                 ShowTeachingTip(btnDeleteToDo,

@@ -188,7 +188,7 @@ public class OrderTests : BookTestBase
         Call(book, "ShowOrdersPage");
         Assert.Equal("ORDER #0001", Get<Label>(book, "lblOrderTitle").Text);
 
-        Call(book, "btnCompleteOrder_Click", null, EventArgs.Empty);
+        Call(book, "btnMarkComplete_Click", null, EventArgs.Empty);
 
         BusinessOrder stored = db.GetOrder(id)!;
         Assert.Equal("Completed", stored.OrderStatus);

@@ -65,7 +65,7 @@ public class PageTests : BookTestBase
         });
         Click(Get<Button>(book, "btnNewToDo"));
         ToDoItem todo = Assert.Single(db.GetToDoItems());
-        Assert.Equal("Order flour", Get<DataGridView>(book, "dgvAppointmentsLater").SelectedRows[0].Cells[1].Value);
+        Assert.Equal("Order flour", Get<DataGridView>(book, "dgvToDo").SelectedRows[0].Cells[1].Value);
 
         Answer<frmToDoEdit>(editor =>
         {
