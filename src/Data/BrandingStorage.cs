@@ -7,8 +7,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using WinFormsImage = System.Drawing.Image;
-using WinFormsBitmap = System.Drawing.Bitmap;
 
 namespace BusinessBook.Data
 {
@@ -113,18 +111,18 @@ namespace BusinessBook.Data
             return DefaultLogoPath;
         }
 
-        internal static WinFormsImage LoadImageCopy(string path)
+        internal static Image LoadImageCopy(string path)
         {
             if (string.IsNullOrWhiteSpace(path) || !File.Exists(path))
                 return null;
 
             // ReadWrite sharing lets the file open while another handle has it open for writing.
             using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
-            using (var image = WinFormsImage.FromStream(stream))
+            using (var image = Image.FromStream(stream))
             {
                 // Drawing the image into a new Bitmap lets the stream close. Without it, the image
                 // would keep the file locked, and SaveBusinessLogo could not replace or delete it.
-                return new WinFormsBitmap(image);
+                return new Bitmap(image);
             }
         }
     }
