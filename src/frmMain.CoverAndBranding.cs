@@ -13,6 +13,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
+using BusinessBook.Data;
 
 namespace BusinessBook;
 
@@ -41,13 +42,12 @@ public partial class frmMain : Form
         button.Cursor = Cursors.Hand;
     }
     /// <summary>
-    /// The two pages get slightly different paper tones. Both panels must already exist, because
-    /// the null-forgiving operators do not guard against null.
+    /// The two pages get slightly different paper tones.
     /// </summary>
     private void SetRealBookPageColors()
     {
-        pnlLeftPage!.BackColor = Color.FromArgb(248, 240, 216);
-        pnlRightPage!.BackColor = Color.FromArgb(252, 245, 224);
+        pnlLeftPage.BackColor = Color.FromArgb(248, 240, 216);
+        pnlRightPage.BackColor = Color.FromArgb(252, 245, 224);
     }
     /// <summary>
     /// Builds the menu in code. Help and About are top-level items with Click handlers rather than
@@ -93,14 +93,14 @@ public partial class frmMain : Form
         // empty path is recorded.
         if (businessForm.UseDefaultLogo)
         {
-            BusinessBook.Data.BrandingStorage.RemoveBusinessLogo();
+            BrandingStorage.RemoveBusinessLogo();
             savedLogoPath = string.Empty;
         }
         else if (!string.IsNullOrWhiteSpace(businessForm.SelectedLogoPath))
         {
             // A newly picked file goes through SaveBusinessLogo. The path it returns is what gets
             // recorded and used, not the path the user picked.
-            savedLogoPath = BusinessBook.Data.BrandingStorage.SaveBusinessLogo(businessForm.SelectedLogoPath);
+            savedLogoPath = BrandingStorage.SaveBusinessLogo(businessForm.SelectedLogoPath);
         }
         else
         {
@@ -109,11 +109,11 @@ public partial class frmMain : Form
             savedLogoPath = AppBranding.BusinessLogoPath;
         }
 
-        _databaseManager.SetAppMetadata("BusinessName", businessForm.BusinessName);
-        _databaseManager.SetAppMetadata("BusinessLogoPath", savedLogoPath);
+        _databaseManager.SetAppMetadata(AppBranding.BusinessNameMetadataKey, businessForm.BusinessName);
+        _databaseManager.SetAppMetadata(AppBranding.BusinessLogoPathMetadataKey, savedLogoPath);
         // The colour is converted to text by SerializeBookCoverColor, because every other metadata
         // value here is passed as a string.
-        _databaseManager.SetAppMetadata("BookCoverColor", AppBranding.SerializeBookCoverColor(businessForm.SelectedBookCoverColor));
+        _databaseManager.SetAppMetadata(AppBranding.BookCoverColorMetadataKey, AppBranding.SerializeBookCoverColor(businessForm.SelectedBookCoverColor));
         AppBranding.SetBusinessName(businessForm.BusinessName);
         AppBranding.SetBusinessLogoPath(savedLogoPath);
         AppBranding.SetBookCoverColor(businessForm.SelectedBookCoverColor);
@@ -128,23 +128,23 @@ public partial class frmMain : Form
     private void ApplyBusinessBranding()
     {
         Text = AppBranding.BookTitle;
-        lblBookTitle!.Text = string.IsNullOrWhiteSpace(AppBranding.BusinessName) ? "BUSINESS" : AppBranding.BusinessName.ToUpperInvariant();
-        _lblCoverProductTitle!.Text = "Business Book".ToUpperInvariant();
+        lblBookTitle.Text = string.IsNullOrWhiteSpace(AppBranding.BusinessName) ? "BUSINESS" : AppBranding.BusinessName.ToUpperInvariant();
+        _lblCoverProductTitle.Text = "Business Book".ToUpperInvariant();
         // Centring has to follow the text change, because the label's fitted font and width depend
         // on the text just set.
         CenterCoverTitleAndOpenButton();
-        bookToolTip!.ToolTipTitle = AppBranding.ToolTipTitle;
-        pnlCover!.BackColor = AppBranding.BookCoverColor;
+        bookToolTip.ToolTipTitle = AppBranding.ToolTipTitle;
+        pnlCover.BackColor = AppBranding.BookCoverColor;
         // Invalidate forces pnlCover_Paint to run again, since the gradient is drawn from
         // AppBranding.BookCoverColor and not from BackColor alone.
         pnlCover.Invalidate();
 
         // The loaded image replaces the old one only when it is not null, and the old image is
         // disposed before the swap. When nothing loads, the previous logo stays on the cover.
-        Image? logo = BusinessBook.Data.BrandingStorage.LoadImageCopy(BusinessBook.Data.BrandingStorage.ResolveLogoPath(AppBranding.BusinessLogoPath));
+        Image? logo = BrandingStorage.LoadImageCopy(BrandingStorage.ResolveLogoPath(AppBranding.BusinessLogoPath));
         if (logo is not null)
         {
-            picCoverLogo!.Image?.Dispose();
+            picCoverLogo.Image?.Dispose();
             picCoverLogo.Image = logo;
         }
     }
@@ -154,7 +154,7 @@ public partial class frmMain : Form
     /// </summary>
     private void CenterCoverTitleAndOpenButton()
     {
-        if (pnlCover!.ClientSize.Width <= 0)
+        if (pnlCover.ClientSize.Width <= 0)
         {
             return;
         }
@@ -174,9 +174,9 @@ public partial class frmMain : Form
         const int productY = 457;
         const int buttonY = 510;
 
-        lblBookTitle!.Top = titleY;
-        _lblCoverProductTitle!.Top = productY;
-        btnOpenBook!.Top = buttonY;
+        lblBookTitle.Top = titleY;
+        _lblCoverProductTitle.Top = productY;
+        btnOpenBook.Top = buttonY;
 
         // Each control is centred on artworkCenter, with its left edge clamped to at least 10. For
         // example, a label 400 wide with a centre of 495 gets a left edge of 295.
@@ -194,7 +194,7 @@ public partial class frmMain : Form
     private void FitCoverBusinessName(int maxWidth)
     {
         float fontSize = 28f;
-        Font replaced = lblBookTitle!.Font;
+        Font replaced = lblBookTitle.Font;
         lblBookTitle.Font = new Font("Georgia", fontSize, FontStyle.Bold);
         replaced.Dispose();
 
@@ -245,8 +245,8 @@ public partial class frmMain : Form
     /// </summary>
     private void pnlCover_Paint(object? sender, PaintEventArgs e)
     {
-        e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-        Rectangle bounds = pnlCover!.ClientRectangle;
+        e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
+        Rectangle bounds = pnlCover.ClientRectangle;
 
         Color selectedColor = AppBranding.BookCoverColor;
         Color darkColor = AdjustBookCoverColor(selectedColor, 0.58F);
@@ -321,15 +321,15 @@ public partial class frmMain : Form
     /// </summary>
     private void pnlBook_Paint(object? sender, PaintEventArgs e)
     {
-        e.Graphics.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+        e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
 
-        Rectangle leftShadow = new(pnlLeftPage!.Left - 6, pnlLeftPage.Top + 7, pnlLeftPage.Width + 8, pnlLeftPage.Height + 8);
-        Rectangle rightShadow = new(pnlRightPage!.Left - 2, pnlRightPage.Top + 7, pnlRightPage.Width + 8, pnlRightPage.Height + 8);
+        Rectangle leftShadow = new(pnlLeftPage.Left - 6, pnlLeftPage.Top + 7, pnlLeftPage.Width + 8, pnlLeftPage.Height + 8);
+        Rectangle rightShadow = new(pnlRightPage.Left - 2, pnlRightPage.Top + 7, pnlRightPage.Width + 8, pnlRightPage.Height + 8);
         using SolidBrush shadowBrush = new(Color.FromArgb(70, 30, 20, 12));
         e.Graphics.FillRectangle(shadowBrush, leftShadow);
         e.Graphics.FillRectangle(shadowBrush, rightShadow);
 
-        int spineCenter = pnlLeftPage!.Right - 8;
+        int spineCenter = pnlLeftPage.Right - 8;
         Rectangle spine = new(spineCenter, pnlLeftPage.Top, 16, pnlLeftPage.Height);
         using LinearGradientBrush spineBrush = new(spine, Color.FromArgb(120, 90, 68, 44), Color.FromArgb(20, 255, 250, 230), LinearGradientMode.Horizontal);
         e.Graphics.FillRectangle(spineBrush, spine);
@@ -342,11 +342,11 @@ public partial class frmMain : Form
     /// Both pages share DrawPaperPage, and the flag mirrors the guide lines toward the page's outer
     /// edge.
     /// </summary>
-    private void pnlLeftPage_Paint(object? sender, PaintEventArgs e) => DrawPaperPage(e.Graphics, pnlLeftPage!.ClientRectangle, true);
-    private void pnlRightPage_Paint(object? sender, PaintEventArgs e) => DrawPaperPage(e.Graphics, pnlRightPage!.ClientRectangle, false);
+    private void pnlLeftPage_Paint(object? sender, PaintEventArgs e) => DrawPaperPage(e.Graphics, pnlLeftPage.ClientRectangle, true);
+    private void pnlRightPage_Paint(object? sender, PaintEventArgs e) => DrawPaperPage(e.Graphics, pnlRightPage.ClientRectangle, false);
     private static void DrawPaperPage(Graphics g, Rectangle bounds, bool leftPage)
     {
-        g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+        g.SmoothingMode = SmoothingMode.AntiAlias;
         using Pen edgePen = new(Color.FromArgb(120, 166, 147, 103), 1F);
         // Width and height minus 1 keep the right and bottom edges of the border inside the client
         // area.
@@ -370,136 +370,136 @@ public partial class frmMain : Form
         Color customersGreen = Color.FromArgb(42, 91, 47);
         Color customersInk = Color.FromArgb(52, 43, 32);
 
-        ConfigureHeading(lblCustomersTitle!, "CUSTOMERS", new Point(28, 17), 18F);
-        lblCustomersTitle!.ForeColor = customersGreen;
-        AddCustomerControl(pnlLeftPage!, lblCustomersTitle);
+        ConfigureHeading(lblCustomersTitle, "CUSTOMERS", new Point(28, 17), 18F);
+        lblCustomersTitle.ForeColor = customersGreen;
+        AddCustomerControl(pnlLeftPage, lblCustomersTitle);
 
-        lblCustomersCount!.Text = "Total Customers: 24";
+        lblCustomersCount.Text = "Total Customers: 24";
         lblCustomersCount.AutoSize = true;
         lblCustomersCount.Font = new Font("Segoe UI", 8.5F, FontStyle.Bold);
         lblCustomersCount.ForeColor = customersInk;
         lblCustomersCount.Location = new Point(290, 27);
-        AddCustomerControl(pnlLeftPage!, lblCustomersCount);
+        AddCustomerControl(pnlLeftPage, lblCustomersCount);
 
-        ConfigureFilterButton(btnCustomersAll!, "All", new Point(28, 55), 58, true);
-        ConfigureFilterButton(btnCustomersActive!, "Active", new Point(87, 55), 72, false);
-        ConfigureFilterButton(btnCustomersRecent!, "Recent", new Point(160, 55), 76, false);
-        AddCustomerControl(pnlLeftPage!, btnCustomersAll);
-        AddCustomerControl(pnlLeftPage!, btnCustomersActive);
-        AddCustomerControl(pnlLeftPage!, btnCustomersRecent);
+        ConfigureFilterButton(btnCustomersAll, "All", new Point(28, 55), 58, true);
+        ConfigureFilterButton(btnCustomersActive, "Active", new Point(87, 55), 72, false);
+        ConfigureFilterButton(btnCustomersRecent, "Recent", new Point(160, 55), 76, false);
+        AddCustomerControl(pnlLeftPage, btnCustomersAll);
+        AddCustomerControl(pnlLeftPage, btnCustomersActive);
+        AddCustomerControl(pnlLeftPage, btnCustomersRecent);
         // Each filter button passes an upper-case key to ApplyCustomerFilter.
-        btnCustomersAll!.Click += (_, _) => ApplyCustomerFilter("ALL");
-        btnCustomersActive!.Click += (_, _) => ApplyCustomerFilter("ACTIVE");
-        btnCustomersRecent!.Click += (_, _) => ApplyCustomerFilter("RECENT");
+        btnCustomersAll.Click += (_, _) => ApplyCustomerFilter("ALL");
+        btnCustomersActive.Click += (_, _) => ApplyCustomerFilter("ACTIVE");
+        btnCustomersRecent.Click += (_, _) => ApplyCustomerFilter("RECENT");
         SetBookToolTip(btnCustomersAll, "Show every customer stored in the business book.");
         SetBookToolTip(btnCustomersActive, "Show the customers marked Active customer.");
         SetBookToolTip(btnCustomersRecent, "Show customers with recent business activity.");
 
         ConfigureCustomersGrid();
-        AddCustomerControl(pnlLeftPage!, dgvCustomers!);
-        SetBookToolTip(dgvCustomers!, "Select a customer to open the complete customer card on the right-hand page.\r\nFull address, phone numbers, preferences and order history appear there.");
+        AddCustomerControl(pnlLeftPage, dgvCustomers);
+        SetBookToolTip(dgvCustomers, "Select a customer to open the complete customer card on the right-hand page.\r\nFull address, phone numbers, preferences and order history appear there.");
 
         // The record navigator sits under the grid at y 357 and receives the same
         // _customerControls collection.
-        AddRecordNavigator(pnlLeftPage!, dgvCustomers!, new Point(28, 357), _customerControls);
+        AddRecordNavigator(pnlLeftPage, dgvCustomers, new Point(28, 357), _customerControls);
 
-        ConfigureHeading(lblCustomerSummaryHeading!, "CUSTOMER SUMMARY", new Point(28, 394), 10F);
-        lblCustomerSummaryHeading!.ForeColor = customersGreen;
-        AddCustomerControl(pnlLeftPage!, lblCustomerSummaryHeading);
-        lblCustomerSummary!.Text = "Active: 19     Recent: 8     New this month: 4\r\nCustomers with open orders: 5";
+        ConfigureHeading(lblCustomerSummaryHeading, "CUSTOMER SUMMARY", new Point(28, 394), 10F);
+        lblCustomerSummaryHeading.ForeColor = customersGreen;
+        AddCustomerControl(pnlLeftPage, lblCustomerSummaryHeading);
+        lblCustomerSummary.Text = "Active: 19     Recent: 8     New this month: 4\r\nCustomers with open orders: 5";
         lblCustomerSummary.AutoSize = false;
         lblCustomerSummary.Size = new Size(360, 45);
         lblCustomerSummary.Font = new Font("Segoe UI", 8.3F, FontStyle.Regular);
         lblCustomerSummary.ForeColor = customersInk;
         lblCustomerSummary.Location = new Point(30, 419);
-        AddCustomerControl(pnlLeftPage!, lblCustomerSummary);
+        AddCustomerControl(pnlLeftPage, lblCustomerSummary);
 
         // From here on, the controls build the card on the right page, positioned in that panel's
         // own coordinates.
-        ConfigureHeading(lblCustomerCardTitle!, "SARAH JOHNSON", new Point(26, 16), 16F);
-        lblCustomerCardTitle!.ForeColor = customersGreen;
-        AddCustomerControl(pnlRightPage!, lblCustomerCardTitle);
-        lblCustomerId!.Text = "Customer ID: C0001";
+        ConfigureHeading(lblCustomerCardTitle, "SARAH JOHNSON", new Point(26, 16), 16F);
+        lblCustomerCardTitle.ForeColor = customersGreen;
+        AddCustomerControl(pnlRightPage, lblCustomerCardTitle);
+        lblCustomerId.Text = "Customer ID: C0001";
         lblCustomerId.AutoSize = true;
         lblCustomerId.Font = new Font("Georgia", 8.5F, FontStyle.Italic);
         lblCustomerId.ForeColor = Color.FromArgb(112, 82, 48);
         lblCustomerId.Location = new Point(28, 47);
-        AddCustomerControl(pnlRightPage!, lblCustomerId);
+        AddCustomerControl(pnlRightPage, lblCustomerId);
         SetBookToolTip(lblCustomerId, "The application-generated Customer ID gives Orders, Appointments and Reports\r\na stable link to this customer record.");
 
-        ConfigureHeading(lblContactHeading!, "CONTACT DETAILS", new Point(27, 76), 9.5F);
-        lblContactHeading!.ForeColor = customersGreen;
-        AddCustomerControl(pnlRightPage!, lblContactHeading);
-        lblContactDetails!.Text = "Primary Phone:     (416) 555-0142\r\nAlternate Phone:   (416) 555-0198\r\nEmail:             sarah@example.com\r\nStreet Address:    128 Maple Avenue, Unit 4\r\nCity / Province:   Toronto, Ontario\r\nPostal / Country:  M4B 1B3, Canada";
+        ConfigureHeading(lblContactHeading, "CONTACT DETAILS", new Point(27, 76), 9.5F);
+        lblContactHeading.ForeColor = customersGreen;
+        AddCustomerControl(pnlRightPage, lblContactHeading);
+        lblContactDetails.Text = "Primary Phone:     (416) 555-0142\r\nAlternate Phone:   (416) 555-0198\r\nEmail:             sarah@example.com\r\nStreet Address:    128 Maple Avenue, Unit 4\r\nCity / Province:   Toronto, Ontario\r\nPostal / Country:  M4B 1B3, Canada";
         lblContactDetails.AutoSize = false;
         lblContactDetails.Size = new Size(380, 105);
         lblContactDetails.Font = new Font("Segoe UI", 8.15F, FontStyle.Regular);
         lblContactDetails.ForeColor = customersInk;
         lblContactDetails.Location = new Point(30, 98);
-        AddCustomerControl(pnlRightPage!, lblContactDetails);
+        AddCustomerControl(pnlRightPage, lblContactDetails);
         SetBookToolTip(lblContactDetails, "Complete user-entered customer contact record:\r\nfull street address, unit, city, province/state, postal/ZIP code, country,\r\nprimary phone, alternate phone and email.");
 
-        ConfigureHeading(lblCustomerProfileHeading!, "CUSTOMER PROFILE", new Point(27, 207), 9.5F);
-        lblCustomerProfileHeading!.ForeColor = customersGreen;
-        AddCustomerControl(pnlRightPage!, lblCustomerProfileHeading);
-        lblCustomerProfile!.Text = "Customer Type:        Catering Client\r\nPreferred Contact:     Phone\r\nCompany / Organization: —";
+        ConfigureHeading(lblCustomerProfileHeading, "CUSTOMER PROFILE", new Point(27, 207), 9.5F);
+        lblCustomerProfileHeading.ForeColor = customersGreen;
+        AddCustomerControl(pnlRightPage, lblCustomerProfileHeading);
+        lblCustomerProfile.Text = "Customer Type:        Catering Client\r\nPreferred Contact:     Phone\r\nCompany / Organization: —";
         lblCustomerProfile.AutoSize = false;
         lblCustomerProfile.Size = new Size(300, 55);
         lblCustomerProfile.Font = new Font("Segoe UI", 8.15F, FontStyle.Regular);
         lblCustomerProfile.ForeColor = customersInk;
         lblCustomerProfile.Location = new Point(30, 228);
-        AddCustomerControl(pnlRightPage!, lblCustomerProfile);
+        AddCustomerControl(pnlRightPage, lblCustomerProfile);
         SetBookToolTip(lblCustomerProfile, "Customer Type and Preferred Contact are user-defined database lists.\r\nThe application will not force default values.");
 
         // The two manage buttons sit at x 245, 17 pixels apart. Each opens ShowUserListManager
         // with the name of its list.
-        ConfigureManageButton(btnManageCustomerTypes!, new Point(245, 226), "Manage Customer Types");
-        ConfigureManageButton(btnManageContactMethods!, new Point(245, 243), "Manage Preferred Contact Methods");
-        AddCustomerControl(pnlRightPage!, btnManageCustomerTypes);
-        AddCustomerControl(pnlRightPage!, btnManageContactMethods);
-        btnManageCustomerTypes!.Click += (_, _) => ShowUserListManager("Customer Types");
-        btnManageContactMethods!.Click += (_, _) => ShowUserListManager("Preferred Contact Methods");
+        ConfigureManageButton(btnManageCustomerTypes, new Point(245, 226), "Manage Customer Types");
+        ConfigureManageButton(btnManageContactMethods, new Point(245, 243), "Manage Preferred Contact Methods");
+        AddCustomerControl(pnlRightPage, btnManageCustomerTypes);
+        AddCustomerControl(pnlRightPage, btnManageContactMethods);
+        btnManageCustomerTypes.Click += (_, _) => ShowUserListManager("Customer Types");
+        btnManageContactMethods.Click += (_, _) => ShowUserListManager("Preferred Contact Methods");
 
-        ConfigureHeading(lblCustomerHistoryHeading!, "RECENT ORDERS", new Point(27, 286), 9.5F);
-        lblCustomerHistoryHeading!.ForeColor = customersGreen;
-        AddCustomerControl(pnlRightPage!, lblCustomerHistoryHeading);
+        ConfigureHeading(lblCustomerHistoryHeading, "RECENT ORDERS", new Point(27, 286), 9.5F);
+        lblCustomerHistoryHeading.ForeColor = customersGreen;
+        AddCustomerControl(pnlRightPage, lblCustomerHistoryHeading);
         ConfigureCustomerOrdersGrid();
-        AddCustomerControl(pnlRightPage!, dgvCustomerOrders!);
-        SetBookToolTip(dgvCustomerOrders!, "Every order of the selected customer, newest first.");
+        AddCustomerControl(pnlRightPage, dgvCustomerOrders);
+        SetBookToolTip(dgvCustomerOrders, "Every order of the selected customer, newest first.");
 
-        ConfigureHeading(lblCustomerStatsHeading!, "BUSINESS WITH THIS CUSTOMER", new Point(27, 377), 9.2F);
-        lblCustomerStatsHeading!.ForeColor = customersGreen;
-        AddCustomerControl(pnlRightPage!, lblCustomerStatsHeading);
-        lblCustomerStats!.Text = "Total Orders: 6     Lifetime Sales: $845.00     Last Order: Aug 29, 2026";
+        ConfigureHeading(lblCustomerStatsHeading, "BUSINESS WITH THIS CUSTOMER", new Point(27, 377), 9.2F);
+        lblCustomerStatsHeading.ForeColor = customersGreen;
+        AddCustomerControl(pnlRightPage, lblCustomerStatsHeading);
+        lblCustomerStats.Text = "Total Orders: 6     Lifetime Sales: $845.00     Last Order: Aug 29, 2026";
         lblCustomerStats.AutoSize = false;
         lblCustomerStats.Size = new Size(385, 24);
         lblCustomerStats.Font = new Font("Segoe UI", 7.0F, FontStyle.Bold);
         lblCustomerStats.ForeColor = customersInk;
         lblCustomerStats.Location = new Point(29, 397);
-        AddCustomerControl(pnlRightPage!, lblCustomerStats);
+        AddCustomerControl(pnlRightPage, lblCustomerStats);
 
-        ConfigureHeading(lblCustomerNotesHeading!, "NOTES / PREFERENCES", new Point(27, 416), 9.2F);
-        lblCustomerNotesHeading!.ForeColor = customersGreen;
-        AddCustomerControl(pnlRightPage!, lblCustomerNotesHeading);
-        lblCustomerNotes!.Text = "Prefers afternoon pickup. Call before delivery. Repeat birthday catering customer.";
+        ConfigureHeading(lblCustomerNotesHeading, "NOTES / PREFERENCES", new Point(27, 416), 9.2F);
+        lblCustomerNotesHeading.ForeColor = customersGreen;
+        AddCustomerControl(pnlRightPage, lblCustomerNotesHeading);
+        lblCustomerNotes.Text = "Prefers afternoon pickup. Call before delivery. Repeat birthday catering customer.";
         lblCustomerNotes.AutoSize = false;
         lblCustomerNotes.Size = new Size(380, 14);
         lblCustomerNotes.Font = new Font("Segoe UI", 7.8F, FontStyle.Regular);
         lblCustomerNotes.ForeColor = customersInk;
         lblCustomerNotes.Location = new Point(29, 434);
-        AddCustomerControl(pnlRightPage!, lblCustomerNotes);
+        AddCustomerControl(pnlRightPage, lblCustomerNotes);
         SetBookToolTip(lblCustomerNotes, "Free-form business notes and customer preferences. Use this for useful details that do not belong in a fixed choice list.");
 
         // Each button's left edge is the previous left edge plus its width plus 4: 34 + 68 + 4 =
         // 106, 106 + 68 + 4 = 178, and 178 + 76 + 4 = 258.
-        ConfigureActionButton(btnNewCustomer!,  "+ NEW",    new Point(34, 448), 68);
-        ConfigureActionButton(btnEditCustomer!, "✎ EDIT",   new Point(106, 448), 68);
-        ConfigureActionButton(btnDeleteCustomer!,"× DELETE",new Point(178, 448), 76);
-        ConfigureActionButton(btnViewCustomerOrders!, "VIEW ORDERS", new Point(258, 448), 108);
-        AddCustomerControl(pnlRightPage!, btnNewCustomer);
-        AddCustomerControl(pnlRightPage!, btnEditCustomer);
-        AddCustomerControl(pnlRightPage!, btnDeleteCustomer);
-        AddCustomerControl(pnlRightPage!, btnViewCustomerOrders);
+        ConfigureActionButton(btnNewCustomer,  "+ NEW",    new Point(34, 448), 68);
+        ConfigureActionButton(btnEditCustomer, "✎ EDIT",   new Point(106, 448), 68);
+        ConfigureActionButton(btnDeleteCustomer,"× DELETE",new Point(178, 448), 76);
+        ConfigureActionButton(btnViewCustomerOrders, "VIEW ORDERS", new Point(258, 448), 108);
+        AddCustomerControl(pnlRightPage, btnNewCustomer);
+        AddCustomerControl(pnlRightPage, btnEditCustomer);
+        AddCustomerControl(pnlRightPage, btnDeleteCustomer);
+        AddCustomerControl(pnlRightPage, btnViewCustomerOrders);
         SetBookToolTip(btnNewCustomer, "Create a new customer. The user supplies the customer data; the application does not insert default business information.");
         SetBookToolTip(btnEditCustomer, "Edit the selected customer's address, phones, email, profile, notes or preferences.");
         SetBookToolTip(btnDeleteCustomer, "Delete the selected customer after confirmation. A customer with orders or other linked records is kept.");
@@ -524,8 +524,8 @@ public partial class frmMain : Form
             _databaseManager.GetLookupValues("CustomerType").Select(v => v.ValueText),
             _databaseManager.GetLookupValues("PreferredContactMethod").Select(v => v.ValueText));
         if (editor.ShowDialog(this) != DialogResult.OK) return;
-        long newId = _databaseManager.AddCustomer(editor.CustomerRecord!);
-        PersistCustomerLookups(editor.CustomerRecord!);
+        long newId = _databaseManager.AddCustomer(editor.CustomerRecord);
+        PersistCustomerLookups(editor.CustomerRecord);
         LoadCustomersFromDatabase();
         SelectCustomerById(newId);
     }

@@ -226,7 +226,7 @@ namespace BusinessBook
 
             // Same rule as the grid's ID column: a blank code falls back to the numeric Id, so Id
             // 42 with no code shows "#42".
-            var itemId = string.IsNullOrWhiteSpace(item.ProductCode) ? $"#{item.Id}" : item.ProductCode!;
+            var itemId = string.IsNullOrWhiteSpace(item.ProductCode) ? $"#{item.Id}" : item.ProductCode;
             lblMenuItemTitle.Text = $"{itemId}\r\n{item.ItemName.ToUpperInvariant()}";
             lblMenuItemDetails.Text =
                 $"Item ID:     {itemId}\r\n" +
@@ -437,7 +437,7 @@ namespace BusinessBook
 
             foreach (var item in products)
             {
-                var itemId = string.IsNullOrWhiteSpace(item.ProductCode) ? $"#{item.Id}" : item.ProductCode!;
+                var itemId = string.IsNullOrWhiteSpace(item.ProductCode) ? $"#{item.Id}" : item.ProductCode;
                 var rowIndex = dgvMenuItems.Rows.Add(new object[]
                 {
                     itemId,

@@ -47,7 +47,7 @@ namespace BusinessBook
                 // Consolas is monospaced, so padding the label left-aligned to 24 characters and
                 // the value right-aligned to 14 keeps both columns lined up; a label longer than
                 // 24 characters pushes its value further right.
-                e.Graphics.DrawString($"{item.Item1,-24}{item.Item2,14}", row, ink, e.MarginBounds.Left, y);
+                e.Graphics.DrawString($"{item.Measure,-24}{item.Value,14}", row, ink, e.MarginBounds.Left, y);
                 y += 22;
             }
             y += 16;
@@ -118,7 +118,7 @@ namespace BusinessBook
             int y = plot.Bottom - h;
             Rectangle b = new(x, y, barWidth, h);
             e.Graphics.FillRectangle(bar, b);
-            string value = _reportChartValuePrefix + _reportChartValues[i].ToString(_reportChartValuePrefix == "$" ? "0.##" : "0.##");
+            string value = _reportChartValuePrefix + _reportChartValues[i].ToString("0.##");
             var valueSize = e.Graphics.MeasureString(value, valueFont);
             e.Graphics.DrawString(value, valueFont, text, x + (barWidth - valueSize.Width) / 2, Math.Max(0, y - 15));
             string label = i < _reportChartLabels.Length ? _reportChartLabels[i] : string.Empty;

@@ -7,6 +7,8 @@
  * buttons and the highlighted tab. The Orders page also reloads its grid from the database each
  * time it is shown.
  */
+using BusinessBook.Data;
+
 namespace BusinessBook;
 
 public partial class frmMain : Form
@@ -127,14 +129,12 @@ public partial class frmMain : Form
             // A logo kept beside an older copied-in database is moved into the current Branding
             // folder once, and the path it ends up at is stored.
             if (_databaseManager.LegacyMigrationPerformed)
-                _databaseManager.SetAppMetadata("BusinessLogoPath", BusinessBook.Data.BrandingStorage.MigrateLegacyBusinessLogo(_databaseManager.GetAppMetadata("BusinessLogoPath")));
+                _databaseManager.SetAppMetadata(AppBranding.BusinessLogoPathMetadataKey, BrandingStorage.MigrateLegacyBusinessLogo(_databaseManager.GetAppMetadata(AppBranding.BusinessLogoPathMetadataKey)));
 
             // Put the saved business name, logo and cover color into the app
-            AppBranding.SetBusinessName(_databaseManager.GetAppMetadata("BusinessName"));
-            // Each setting is looked up by an exact key string, so these keys must match the ones
-            // the settings are saved under.
-            AppBranding.SetBusinessLogoPath(_databaseManager.GetAppMetadata("BusinessLogoPath"));
-            AppBranding.SetBookCoverColor(_databaseManager.GetAppMetadata("BookCoverColor"));
+            AppBranding.SetBusinessName(_databaseManager.GetAppMetadata(AppBranding.BusinessNameMetadataKey));
+            AppBranding.SetBusinessLogoPath(_databaseManager.GetAppMetadata(AppBranding.BusinessLogoPathMetadataKey));
+            AppBranding.SetBookCoverColor(_databaseManager.GetAppMetadata(AppBranding.BookCoverColorMetadataKey));
             // Called only after all three AppBranding setters, so it applies the name, logo and
             // cover colour together.
             ApplyBusinessBranding();
@@ -220,12 +220,9 @@ public partial class frmMain : Form
         // characters and stays for 10000 ms, which matches AutoPopDelay.
         teachingToolTip.Hide(anchor); // Ensure no existing balloon is visible
 
-        // Wrap the message to a narrow width so the balloon stays compact
-        // near the control.
-        string ttMessage = WrapToolTipText(message, 44);
-
-        // Show the balloon just below the anchor
-        teachingToolTip.Show(ttMessage, anchor, new Point(0, anchor.Height + 4),10000);
+        // The message is wrapped to a narrow width and the balloon shown just below the anchor, so
+        // it stays compact near the control.
+        teachingToolTip.Show(WrapToolTipText(message, 44), anchor, new Point(0, anchor.Height + 4),10000);
     }
 
     // The cover and notebook are two visual containers on the same form.

@@ -13,6 +13,7 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using BusinessBook.Models;
 using Microsoft.Data.Sqlite;
 
@@ -1015,7 +1016,7 @@ internal sealed class DatabaseManager
     /// </summary>
     private static InventoryItem ReadInventoryItem(SqliteDataReader reader)
     {
-        var item = new InventoryItem
+        return new InventoryItem
         {
             Id = reader.GetInt64(reader.GetOrdinal("Id")),
             ItemCode = GetString(reader, "ItemCode"),
@@ -1030,8 +1031,6 @@ internal sealed class DatabaseManager
             DateCreated = ParseDate(GetString(reader, "DateCreated")) ?? DateTime.MinValue,
             DateModified = ParseDate(GetString(reader, "DateModified"))
         };
-
-        return item;
     }
 
 
@@ -1825,7 +1824,7 @@ internal sealed class DatabaseManager
         // it is ORDERS. "low customers" therefore keeps "low" as an ordinary keyword. A total is
         // wanted whenever a total word appears, but a summary row is added only for EXPENSES and
         // ORDERS.
-        var (from,to,datePhrase)=DetectDateRange(q); bool lowIntent=section=="INVENTORY"&&System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(low|reorder|running out|short)\b"); bool unpaidIntent=section=="ORDERS"&&System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(unpaid|payment due|awaiting payment|pending payment|not paid)\b"); bool wantsTotal=System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(how much|total|sum|sales total|spent|spend|revenue)\b");
+        var (from,to,datePhrase)=DetectDateRange(q); bool lowIntent=section=="INVENTORY"&&Regex.IsMatch(q,@"\b(low|reorder|running out|short)\b"); bool unpaidIntent=section=="ORDERS"&&Regex.IsMatch(q,@"\b(unpaid|payment due|awaiting payment|pending payment|not paid)\b"); bool wantsTotal=Regex.IsMatch(q,@"\b(how much|total|sum|sales total|spent|spend|revenue)\b");
         // Words already used to choose the section, the dates or an intent are removed here.
         // Without that, "unpaid orders" would also require the text "unpaid" to appear in a
         // record.
@@ -1854,14 +1853,14 @@ internal sealed class DatabaseManager
     /// </summary>
     private static string? DetectSection(string q)
     {
-        if(System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(order|orders|sale|sales|sold)\b")) return "ORDERS";
-        if(System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(customer|customers|client|clients)\b")) return "CUSTOMERS";
-        if(System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(expense|expenses|spend|spent|spending|cost|costs)\b")) return "EXPENSES";
-        if(System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(inventory|stock|stocks|reorder)\b")) return "INVENTORY";
-        if(System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(menu|product|products|service|services)\b")) return "MENU";
-        if(System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(appointment|appointments|meeting|meetings)\b")) return "APPOINTMENTS";
-        if(System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(todo|to-do|task|tasks)\b")) return "TO-DO";
-        if(System.Text.RegularExpressions.Regex.IsMatch(q,@"\b(note|notes)\b")) return "NOTES";
+        if(Regex.IsMatch(q,@"\b(order|orders|sale|sales|sold)\b")) return "ORDERS";
+        if(Regex.IsMatch(q,@"\b(customer|customers|client|clients)\b")) return "CUSTOMERS";
+        if(Regex.IsMatch(q,@"\b(expense|expenses|spend|spent|spending|cost|costs)\b")) return "EXPENSES";
+        if(Regex.IsMatch(q,@"\b(inventory|stock|stocks|reorder)\b")) return "INVENTORY";
+        if(Regex.IsMatch(q,@"\b(menu|product|products|service|services)\b")) return "MENU";
+        if(Regex.IsMatch(q,@"\b(appointment|appointments|meeting|meetings)\b")) return "APPOINTMENTS";
+        if(Regex.IsMatch(q,@"\b(todo|to-do|task|tasks)\b")) return "TO-DO";
+        if(Regex.IsMatch(q,@"\b(note|notes)\b")) return "NOTES";
         return null;
     }
 
@@ -1887,7 +1886,7 @@ internal sealed class DatabaseManager
         if(q.Contains("this week")) { DateTime start=StartOfWeek(now); return (start, start.AddDays(7), "this week"); }
         if(q.Contains("next week")) { DateTime start=StartOfWeek(now).AddDays(7); return (start, start.AddDays(7), "next week"); }
         if(q.Contains("last week")) { DateTime start=StartOfWeek(now); return (start.AddDays(-7), start, "last week"); }
-        var m=System.Text.RegularExpressions.Regex.Match(q,@"last\s+(\d+)\s+days?");
+        var m=Regex.Match(q,@"last\s+(\d+)\s+days?");
         // "last 7 days" runs from seven days before today up to tomorrow's midnight, so it spans
         // eight calendar days including today. The matched text is returned so ExtractKeywords can
         // remove it.
@@ -1919,8 +1918,8 @@ internal sealed class DatabaseManager
         // Tokens may contain letters, digits, @, dot, underscore, apostrophe and hyphen, so e-mail
         // addresses and codes such as c0042 stay whole. Surrounding apostrophes are trimmed
         // afterwards.
-        return System.Text.RegularExpressions.Regex.Matches(core,@"[a-z0-9@._'-]+")
-            .Cast<System.Text.RegularExpressions.Match>().Select(m=>m.Value.Trim('\'', '"'))
+        return Regex.Matches(core,@"[a-z0-9@._'-]+")
+            .Cast<Match>().Select(m=>m.Value.Trim('\'', '"'))
             .Where(w=>w.Length>1 && !SearchStopWords.Contains(w) && !SearchDomainWords.Contains(w))
             .Where(w=>!low || !(w is "low" or "short"))
             .Where(w=>!unpaid || !(w is "unpaid" or "payment" or "due" or "awaiting" or "pending" or "paid"))
@@ -1956,7 +1955,7 @@ internal sealed class DatabaseManager
     /// </summary>
     private static DateTime? ParseSearchDate(string value)
     {
-        return DateTime.TryParse(value, System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.RoundtripKind, out var d) ? d : DateTime.TryParse(value, out d) ? d : null;
+        return DateTime.TryParse(value, CultureInfo.InvariantCulture, DateTimeStyles.RoundtripKind, out var d) ? d : DateTime.TryParse(value, out d) ? d : null;
     }
 
     /// <summary>
@@ -2102,7 +2101,7 @@ internal sealed class DatabaseManager
     /// </summary>
     private static string BuildInterpretation(string? section,DateTime? from,DateTime? to,List<string> keywords,bool low,bool unpaid)
     {
-        List<string> parts=new(){section==null?"All book sections":section!};if(from.HasValue && to.HasValue)parts.Add($"{from.Value:d} to {to.Value.AddTicks(-1):d}");if(low)parts.Add("at/below reorder level");if(unpaid)parts.Add("payment status indicates unpaid/pending");if(keywords.Count>0)parts.Add("matching: "+string.Join(", ",keywords));return string.Join("  •  ",parts);
+        List<string> parts=new(){section==null?"All book sections":section};if(from.HasValue && to.HasValue)parts.Add($"{from.Value:d} to {to.Value.AddTicks(-1):d}");if(low)parts.Add("at/below reorder level");if(unpaid)parts.Add("payment status indicates unpaid/pending");if(keywords.Count>0)parts.Add("matching: "+string.Join(", ",keywords));return string.Join("  •  ",parts);
     }
 
     /// <summary>
