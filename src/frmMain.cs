@@ -1,572 +1,328 @@
 /*
- * Builds and runs the appointments and to-do workspace of the main form: two read-only grids on
- * the left and right pages, each with its own New, Edit and Delete buttons.
- * LoadAppointmentsFromDatabase rebuilds both grids from _databaseManager, stores each record id in
- * its row Tag, and shades rows by due date. Every button handler follows the same path: read the
- * selected id from the row Tag, open an edit dialog or confirm a delete, write through
- * _databaseManager, save any new choice-list values, then reload and reselect. The grids are never
- * edited in place; each change is followed by a full reload.
+ * Runs the main window's page navigation. The constructor builds the designer controls, wires the
+ * tab buttons, and creates every section's workspace. It then starts the database and applies the
+ * saved branding before opening on the cover. The cover and the notebook are two panels on the
+ * same form, and one is swapped for the other. Each Show…Page method hides every workspace except
+ * its own, records the section name in _currentSection, and sets the page numbers, the browse
+ * buttons and the highlighted tab. The Orders page also reloads its grid from the database each
+ * time it is shown.
  */
-using System;
-using System.Drawing;
-using System.Linq;
-using System.Windows.Forms;
 using BusinessBook.Data;
 
-namespace BusinessBook
+namespace BusinessBook;
+
+public partial class frmMain : Form
 {
-    public partial class frmMain : Form
+    /// <summary>
+    /// Construction order matters: designer controls first, then workspaces, then the database
+    /// step, then the cover.
+    /// </summary>
+    public frmMain()
     {
-        private System.ComponentModel.IContainer components;
-        private Panel pnlCover;
-        private PictureBox picCoverLogo;
-        private Button btnOpenBook;
-        private Label lblBookTitle;
-        private Panel pnlBook;
-        private Panel pnlLeftPage;
-        private Panel pnlRightPage;
-        private Button btnTabHome;
-        private Button btnTabReports;
-        private Button btnTabNotes;
-        private Button btnTabExpenses;
-        private Button btnTabInventory;
-        private Button btnTabMenu;
-        private Button btnTabCustomers;
-        private Button btnTabOrders;
-        private Button btnTabAppointments;
-        private Label lblHomeTitle;
-        private Label lblHomeDate;
-        private Label lblTodayHeading;
-        private Label lblAppointmentsHeading;
-        private Label lblTodayOrders;
-        private Label lblPrepare;
-        private Label lblNextAppointment;
-        private Label lblCompletedToday;
-        private Label lblAwaitingPayment;
-        private Label lblFollowingAppointment;
-        private Label lblMonthOrders;
-        private Label lblPendingPayments;
-        private Label lblOpenOrders;
-        private Label lblSnapshotTitle;
-        private Label lblUpcomingHeading;
-        private Label lblMonthSales;
-        private Label lblUpcomingOrder1;
-        private Label lblUpcomingOrder2;
-        private Button btnCloseBook;
+        // Must come before the event wiring below, because the tab buttons are referenced there.
+        InitializeComponent();
 
-        /// <summary>
-        /// Lays out the workspace across both pages and wires the button handlers. Every control
-        /// goes through AddAppointmentControl, so _appointmentControls holds all of them. The final
-        /// SetAppointmentsWorkspaceVisible(false) call then hides the whole workspace until its tab
-        /// is shown.
-        /// </summary>
-        private void InitializeAppointmentsWorkspace()
+        // These tab buttons are created by the shared designer.
+        // Wiring them in code keeps navigation working as sections are replaced.
+        btnTabHome.Click += btnTabHome_Click;
+        btnTabOrders.Click += btnTabOrders_Click;
+        btnTabCustomers.Click += btnTabCustomers_Click;
+        btnTabAppointments.Click += btnTabAppointments_Click;
+        btnTabMenu.Click += btnTabMenu_Click;
+        btnTabInventory.Click += btnTabInventory_Click;
+        btnTabExpenses.Click += btnTabExpenses_Click;
+        btnTabNotes.Click += btnTabNotes_Click;
+        btnTabReports.Click += btnTabReports_Click;
+        ApplyBookVisualStyle();
+        InitializeHomeDashboardExtras();
+        InitializePageNumbers();
+        InitializeBrowseButtons();
+        InitializeSearchArea();
+        InitializeOrdersWorkspace();
+        InitializeCustomersWorkspace();
+        InitializeAppointmentsWorkspace();
+        InitializeMenuWorkspace();
+        InitializeInventoryWorkspace();
+        InitializeExpensesWorkspace();
+        InitializeNotesWorkspace();
+        InitializeReportsWorkspace();
+        // Runs after every workspace initializer, so the cleared grids and blank-book text it
+        // applies are the last values set before the cover appears.
+        StartDatabase();
+        CreateApplicationMenu();
+
+        // The form opens on the cover even when database startup failed, because that failure is
+        // only reported in a message box.
+        ShowCover();
+    }
+
+    // The cover's open button moves the app into the notebook.
+    private void btnOpenBook_Click(object? sender, EventArgs e)
+    {
+        ShowBook();
+    }
+
+    // Closing the book returns to the cover.
+    private void btnCloseBook_Click(object? sender, EventArgs e)
+    {
+        ShowCover();
+    }
+
+    // Switching pages updates both the active tab and the real-book content.
+    private void btnTabHome_Click(object? sender, EventArgs e)
+    {
+        ShowHomePage();
+    }
+
+    private void btnTabOrders_Click(object? sender, EventArgs e)
+    {
+        ShowOrdersPage();
+    }
+
+    private void btnTabCustomers_Click(object? sender, EventArgs e)
+    {
+        ShowCustomersPage();
+    }
+
+    private void btnTabAppointments_Click(object? sender, EventArgs e)
+    {
+        ShowAppointmentsPage();
+    }
+
+    private void btnTabMenu_Click(object? sender, EventArgs e)
+    {
+        ShowMenuPage();
+    }
+
+    private void btnTabInventory_Click(object? sender, EventArgs e)
+    {
+        ShowInventoryPage();
+    }
+
+    private void btnTabExpenses_Click(object? sender, EventArgs e)
+    {
+        ShowExpensesPage();
+    }
+
+    private void btnTabNotes_Click(object? sender, EventArgs e)
+    {
+        ShowNotesPage();
+    }
+
+    private void btnTabReports_Click(object? sender, EventArgs e)
+    {
+        ShowReportsPage();
+    }
+
+
+    // This starts the database without changing the app's visual design.
+    // The outer try/catch keeps a path or permission problem from opening the
+    // application with an unexplained startup failure.
+    private void StartDatabase()
+    {
+        // Branding and the blank state sit inside the same try. If an earlier call throws, the
+        // later steps are skipped, so ApplyBlankBookState does not run.
+        try
         {
-            var appointmentsGreen = Color.FromArgb(42, 91, 47);
-            var ink = Color.FromArgb(52, 43, 32);
-            // The title fills the top row of the left page, so the count opens the right page's
-            // top row. The title's & is shown as it is, not taken as a mnemonic.
-            ConfigureHeading(lblAppointmentsTitle, "APPOINTMENTS & TO-DO",
-                new Point(28, 17), 18f);
-            lblAppointmentsTitle.UseMnemonic = false;
-            lblAppointmentsTitle.ForeColor = appointmentsGreen;
-            AddAppointmentControl(pnlLeftPage, lblAppointmentsTitle);
+            // Make sure the database is ready
+            _databaseManager.InitializeDatabase();
+            // A logo kept beside an older copied-in database is moved into the current Branding
+            // folder once, and the path it ends up at is stored.
+            if (_databaseManager.LegacyMigrationPerformed)
+                _databaseManager.SetAppMetadata(AppBranding.BusinessLogoPathMetadataKey, BrandingStorage.MigrateLegacyBusinessLogo(_databaseManager.GetAppMetadata(AppBranding.BusinessLogoPathMetadataKey)));
 
-            // Placeholder text only; LoadAppointmentsFromDatabase overwrites it with the real row
-            // counts.
-            lblAppointmentsCount.Text = "Appointments: 0   To-Do: 0";
-            lblAppointmentsCount.AutoSize = true;
-            lblAppointmentsCount.Font = new Font("Segoe UI", 8.5f,
-                FontStyle.Bold);
-            lblAppointmentsCount.ForeColor = ink;
-            lblAppointmentsCount.Location = new Point(28, 27);
-            AddAppointmentControl(pnlRightPage, lblAppointmentsCount);
+            // Put the saved business name, logo and cover color into the app
+            AppBranding.SetBusinessName(_databaseManager.GetAppMetadata(AppBranding.BusinessNameMetadataKey));
+            AppBranding.SetBusinessLogoPath(_databaseManager.GetAppMetadata(AppBranding.BusinessLogoPathMetadataKey));
+            AppBranding.SetBookCoverColor(_databaseManager.GetAppMetadata(AppBranding.BookCoverColorMetadataKey));
+            // Called only after all three AppBranding setters, so it applies the name, logo and
+            // cover colour together.
+            ApplyBusinessBranding();
+            ApplyBlankBookState();
+        }
+        catch (Exception ex)
+        {
+            // After the message the constructor carries on, so the app still opens without a
+            // working database.
+            MessageBox.Show(
+                "Business Book could not initialize its database.\r\n\r\n" + ex.Message,
+                "Database Startup",
+                MessageBoxButtons.OK,
+                MessageBoxIcon.Error);
+        }
+    }
 
-            ConfigureHeading(lblAppointmentsUpcomingHeading,
-                "UPCOMING APPOINTMENTS", new Point(28, 60), 10f);
-            lblAppointmentsUpcomingHeading.ForeColor = appointmentsGreen;
-            AddAppointmentControl(pnlLeftPage, lblAppointmentsUpcomingHeading);
-            // The grid starts at y 88 and is 252 tall (from ConfigureScheduleGridBase), so it ends
-            // at y 340, just above the navigator at y 347.
-            ConfigureAppointmentGrid(dgvAppointmentsUpcoming,
-                new Point(28, 88));
-            AddAppointmentControl(pnlLeftPage, dgvAppointmentsUpcoming);
-            SetBookToolTip(dgvAppointmentsUpcoming,
-                "Appointments saved in the business book, ordered by date and time.");
-            // The navigator is given _appointmentControls as well, so its controls are shown and
-            // hidden together with the rest of the workspace.
-            AddRecordNavigator(pnlLeftPage, dgvAppointmentsUpcoming,
-                new Point(28, 347), _appointmentControls);
+    /// <summary>
+    /// Resets every workspace to an empty notebook. Grid rows are removed but the columns are kept,
+    /// counts read zero, and detail labels show guidance text or nothing. Each section's page
+    /// methods later replace these placeholders with loaded data.
+    /// </summary>
+    private void ApplyBlankBookState()
+    {
+        dgvOrders.Rows.Clear();
+        dgvOrderItems.Rows.Clear();
+        dgvCustomers.Rows.Clear();
+        dgvCustomerOrders.Rows.Clear();
+        dgvAppointmentsUpcoming.Rows.Clear();
+        dgvToDo.Rows.Clear();
+        dgvMenuItems.Rows.Clear();
+        dgvInventory.Rows.Clear();
+        dgvExpenses.Rows.Clear();
+        dgvNotes.Rows.Clear();
+        lblOrdersCount.Text = "0 orders";
+        lblStatusSummary.Text = string.Empty;
+        lblOrderTitle.Text = "NO ORDER SELECTED";
+        // An order needs an existing customer and menu item, so the empty Orders page points the
+        // user to create those first.
+        lblOrderCustomer.Text = "Create a customer and menu item first.";
+        lblOrderDatePickup.Text = string.Empty;
+        lblOrderDetails.Text = string.Empty;
+        lblPaymentDetails.Text = string.Empty;
+        lblOrderSummary.Text = string.Empty;
+        lblOrderNotes.Text = string.Empty;
+        picOrderProduct.Image = null;
+        lblCustomersCount.Text = "Total Customers: 0";
+        lblCustomerSummary.Text = "No customers entered yet.";
+        // The customer card is reset through its own helper rather than label by label.
+        ClearCustomerDetailCard();
+        lblMenuCount.Text = "Menu Items: 0";
+        lblMenuSummary.Text = "No menu items entered yet.";
+        lblMenuItemTitle.Text = "NO MENU ITEM SELECTED";
+        lblMenuItemDetails.Text = string.Empty;
+        txtMenuDescription.Text = "Your menu is blank. Use NEW ITEM to build it.";
+        picMenuItem.Image = null;
+        lblInventoryCount.Text = "Products: 0";
+        lblInventorySummary.Text = "No inventory items entered yet.";
+        lblInventoryItemTitle.Text = "NO INVENTORY ITEM SELECTED";
+        lblInventoryDetails.Text = string.Empty;
+        lblInventoryStock.Text = "Inventory is blank. Add the ingredients or supplies your business uses.";
+        lblInventoryNotes.Text = string.Empty;
+        picInventoryItem.Image = null;
+        lblExpensesCount.Text = "This Month: 0";
+        // The empty total is written as fixed text with a dollar sign rather than produced from a
+        // formatted number.
+        lblExpensesSummary.Text = "0 expenses   •   Total: $0.00";
+        lblExpenseTitle.Text = "NO EXPENSE SELECTED";
+        lblExpenseDetails.Text = string.Empty;
+        lblExpenseNotes.Text = string.Empty;
+        lblNotesCount.Text = "0 Notes";
+        lblNoteTitle.Text = "NO NOTE SELECTED";
+        lblNoteMeta.Text = string.Empty;
+        lblNoteBody.Text = "Your notes page is blank.";
+        lblNoteLinked.Text = string.Empty;
+    }
 
-            // Uses the same coordinates as the upcoming heading, but sits on the right page, so
-            // the two page layouts mirror each other.
-            ConfigureHeading(lblToDoHeading, "TO-DO",
-                new Point(28, 60), 10f);
-            lblToDoHeading.ForeColor = appointmentsGreen;
-            AddAppointmentControl(pnlRightPage, lblToDoHeading);
-            ConfigureToDoGrid(dgvToDo, new Point(28, 88));
-            AddAppointmentControl(pnlRightPage, dgvToDo);
-            SetBookToolTip(dgvToDo,
-                "Lightweight business reminders stored beside the appointment schedule.");
-            AddRecordNavigator(pnlRightPage, dgvToDo,
-                new Point(28, 347), _appointmentControls);
+    // Teaching mode is intentionally simple: a small message balloon under
+    // the control it explains.
+    private void ShowTeachingTip(Control anchor, string message)
+    {
+        // Hiding first clears any balloon still open on this anchor. The new balloon wraps at 44
+        // characters and stays for 10000 ms, which matches AutoPopDelay.
+        teachingToolTip.Hide(anchor); // Ensure no existing balloon is visible
 
-            // The button x positions follow from the widths plus a 6-pixel gap: 28 + 120 + 6 =
-            // 154, and 154 + 76 + 6 = 236.
-            ConfigureActionButton(btnNewAppointment, "NEW APPOINTMENT",
-                new Point(28, 390), 120);
-            ConfigureActionButton(btnEditAppointment, "EDIT",
-                new Point(154, 390), 76);
-            ConfigureActionButton(btnDeleteAppointment, "DELETE",
-                new Point(236, 390), 82);
-            AddAppointmentControl(pnlLeftPage, btnNewAppointment);
-            AddAppointmentControl(pnlLeftPage, btnEditAppointment);
-            AddAppointmentControl(pnlLeftPage, btnDeleteAppointment);
+        // The message is wrapped to a narrow width and the balloon shown just below the anchor, so
+        // it stays compact near the control.
+        teachingToolTip.Show(WrapToolTipText(message, 44), anchor, new Point(0, anchor.Height + 4),10000);
+    }
 
-            SetBookToolTip(btnNewAppointment,
-                "Add an appointment. Nothing is saved until SAVE.");
-            SetBookToolTip(btnEditAppointment,
-                "Edit the selected appointment.");
-            SetBookToolTip(btnDeleteAppointment,
-                "Delete the selected appointment after confirmation.");
+    // The cover and notebook are two visual containers on the same form.
+    private void ShowCover()
+    {
+        // Show cover page and hide book
+        pnlBook.Visible = false;
+        // BringToFront puts the cover above pnlBook in z-order as well as making it visible.
+        pnlCover.Visible = true;
+        pnlCover.BringToFront();
+    }
 
-            // Same spacing rule on the right page: 28 + 100 + 6 = 134, and 134 + 76 + 6 = 216.
-            ConfigureActionButton(btnNewToDo, "NEW TO-DO",
-                new Point(28, 390), 100);
-            ConfigureActionButton(btnEditToDo, "EDIT",
-                new Point(134, 390), 76);
-            ConfigureActionButton(btnDeleteToDo, "DELETE",
-                new Point(216, 390), 82);
-            AddAppointmentControl(pnlRightPage, btnNewToDo);
-            AddAppointmentControl(pnlRightPage, btnEditToDo);
-            AddAppointmentControl(pnlRightPage, btnDeleteToDo);
+    // Opening the notebook defaults to the home page.
+    private void ShowBook()
+    {
+        // The home page is rebuilt before the panels swap, so the book never appears showing the
+        // page it was closed on.
+        ShowHomePage();
 
-            SetBookToolTip(btnNewToDo,
-                "Add a business reminder. Nothing is saved until SAVE.");
-            SetBookToolTip(btnEditToDo, "Edit the selected to-do item.");
-            SetBookToolTip(btnDeleteToDo,
-                "Delete the selected to-do item after confirmation.");
+        // Show book and hide cover
+        pnlCover.Visible = false;
+        pnlBook.Visible = true;
+        pnlBook.BringToFront();
+    }
 
-            btnNewAppointment.Click += (_, _) => AddAppointmentRecord();
-            btnEditAppointment.Click += (_, _) =>
-                EditSelectedAppointmentRecord();
-            btnDeleteAppointment.Click += (_, _) =>
-                DeleteSelectedAppointmentRecord();
-            btnNewToDo.Click += (_, _) => AddToDoRecord();
-            btnEditToDo.Click += (_, _) => EditSelectedToDoRecord();
-            btnDeleteToDo.Click += (_, _) => DeleteSelectedToDoRecord();
+    /// <summary>
+    /// The home dashboard's controls are shown and every workspace is hidden. Fixed headings are
+    /// rewritten on each visit, and RefreshHomeOrderDashboard then fills in the order figures.
+    /// </summary>
+    private void ShowHomePage()
+    {
+        SetRealBookPageColors();
 
-            // Runs after all controls are registered, so every one of them starts hidden.
-            SetAppointmentsWorkspaceVisible(false);
+        SetHomePageControlsVisible(true);
+        SetOrdersWorkspaceVisible(false);
+        SetCustomersWorkspaceVisible(false);
+        SetAppointmentsWorkspaceVisible(false);
+        SetMenuWorkspaceVisible(false);
+        SetInventoryWorkspaceVisible(false);
+        SetExpensesWorkspaceVisible(false);
+        SetNotesWorkspaceVisible(false);
+        SetReportsWorkspaceVisible(false);
+
+        lblHomeTitle.Text = "HOME";
+        // Formats today's date with the full weekday and month names in the current culture.
+        lblHomeDate.Text = DateTime.Now.ToString("dddd, MMMM d, yyyy");
+        lblTodayHeading.Text = "TODAY AT A GLANCE";
+        lblAppointmentsHeading.Text = "UPCOMING APPOINTMENTS";
+        lblNextAppointment.Text = "No appointments entered";
+        lblFollowingAppointment.Text = string.Empty;
+        lblSnapshotTitle.Text = "BUSINESS SNAPSHOT";
+        lblUpcomingHeading.Text = "UPCOMING WORK";
+        // The four attention labels are set visible again on every home visit, together with their
+        // heading.
+        lblAttentionHeading.Visible = true;
+        lblAttention1.Visible = true;
+        lblAttention2.Visible = true;
+        lblAttention3.Visible = true;
+        lblAttentionHeading.Text = "NEEDS ATTENTION";
+        RefreshHomeOrderDashboard();
+
+        _currentSection = "HOME";
+        // Each section takes a two-page spread: Home is pages 1 and 2, and Orders is pages 3 and
+        // 4.
+        SetPageNumbers(1, 2);
+        SetBrowseButtonState();
+        SetActiveTab(btnTabHome);
+    }
+
+    private void ShowOrdersPage()
+    {
+        SetRealBookPageColors();
+        SetHomePageControlsVisible(false);
+        SetOrdersWorkspaceVisible(true);
+        SetCustomersWorkspaceVisible(false);
+        SetAppointmentsWorkspaceVisible(false);
+        SetMenuWorkspaceVisible(false);
+        SetInventoryWorkspaceVisible(false);
+        SetExpensesWorkspaceVisible(false);
+        SetNotesWorkspaceVisible(false);
+        SetReportsWorkspaceVisible(false);
+
+        // The section name is recorded before the page numbers and browse buttons are updated.
+        _currentSection = "ORDERS";
+        SetPageNumbers(3, 4);
+        SetBrowseButtonState();
+        SetActiveTab(btnTabOrders);
+        // The order list is reloaded from the database on every visit to this tab, not only once
+        // at startup.
+        LoadOrdersFromDatabase(null);
+
+        // If rows loaded but none is selected, the first row is chosen so the detail panel has an
+        // order to show. With an empty grid nothing is selected, and the details update runs with
+        // no selection.
+        if (dgvOrders.Rows.Count > 0 && dgvOrders.SelectedRows.Count == 0)
+        {
+            dgvOrders.ClearSelection();
+            dgvOrders.Rows[0].Selected = true;
         }
 
-        /// <summary>
-        /// Columns are filled by position in LoadAppointmentsFromDatabase. Their order must
-        /// therefore match the argument order of its Rows.Add call: date, time, customer, subject,
-        /// method.
-        /// </summary>
-        private void ConfigureAppointmentGrid(DataGridView grid, Point location)
-        {
-            ConfigureScheduleGridBase(grid, location);
-            grid.Columns.Clear();
-            grid.Columns.Add("Date", "Date");
-            grid.Columns.Add("Time", "Time");
-            grid.Columns.Add("Customer", "Customer");
-            // The column named Purpose, with the header "Appointment", shows the record's Subject.
-            grid.Columns.Add("Purpose", "Appointment");
-            grid.Columns.Add("Method", "Method");
-            // In Fill mode the weights are relative. Out of a total of 387, Customer gets 95/387,
-            // about a quarter of the width.
-            grid.Columns[0].FillWeight = 55f;
-            grid.Columns[1].FillWeight = 62f;
-            grid.Columns[2].FillWeight = 95f;
-            grid.Columns[3].FillWeight = 105f;
-            grid.Columns[4].FillWeight = 70f;
-        }
-
-        /// <summary>
-        /// The base setup must run first, because the 31-pixel row height here overrides the 28
-        /// that ConfigureScheduleGridBase sets.
-        /// </summary>
-        private void ConfigureToDoGrid(DataGridView grid, Point location)
-        {
-            ConfigureScheduleGridBase(grid, location);
-            grid.RowTemplate.Height = 31;
-            grid.Columns.Clear();
-            // The order must match LoadAppointmentsFromDatabase's Rows.Add for to-do items: due,
-            // task, priority, status.
-            grid.Columns.Add("Due", "Due");
-            grid.Columns.Add("Task", "Task");
-            grid.Columns.Add("Priority", "Priority");
-            grid.Columns.Add("Status", "Status");
-            grid.Columns[0].FillWeight = 58f;
-            // The task text gets 180 of the 365 total weight, roughly half the grid width.
-            grid.Columns[1].FillWeight = 180f;
-            grid.Columns[2].FillWeight = 65f;
-            grid.Columns[3].FillWeight = 62f;
-        }
-
-        /// <summary>
-        /// Shared look and behaviour for both schedule grids.
-        /// </summary>
-        private static void ConfigureScheduleGridBase(DataGridView grid,
-            Point location)
-        {
-            grid.Location = location;
-            grid.Size = new Size(374, 252);
-            grid.BackgroundColor = Color.FromArgb(252, 247, 231);
-            grid.BorderStyle = BorderStyle.FixedSingle;
-            // Users cannot add, delete or type into rows, so all changes go through the edit
-            // dialogs and the database.
-            grid.AllowUserToAddRows = false;
-            grid.AllowUserToDeleteRows = false;
-            grid.AllowUserToResizeRows = false;
-            grid.ReadOnly = true;
-            // Single, full-row selection means SelectedRows holds at most one row, which is what
-            // SelectedTag reads.
-            grid.MultiSelect = false;
-            grid.SelectionMode = DataGridViewSelectionMode.FullRowSelect;
-            grid.RowHeadersVisible = false;
-            grid.AutoSizeColumnsMode =
-                DataGridViewAutoSizeColumnsMode.Fill;
-            grid.ColumnHeadersHeight = 26;
-            grid.RowTemplate.Height = 28;
-            grid.EnableHeadersVisualStyles = false;
-            grid.ColumnHeadersDefaultCellStyle.BackColor =
-                Color.FromArgb(235, 224, 194);
-            grid.ColumnHeadersDefaultCellStyle.ForeColor =
-                Color.FromArgb(52, 43, 32);
-            grid.ColumnHeadersDefaultCellStyle.Font = new Font("Segoe UI",
-                8f, FontStyle.Bold);
-            grid.DefaultCellStyle.Font = new Font("Segoe UI", 8f);
-            grid.DefaultCellStyle.BackColor = Color.FromArgb(252, 247, 231);
-            grid.DefaultCellStyle.SelectionBackColor =
-                Color.FromArgb(221, 202, 154);
-            grid.DefaultCellStyle.SelectionForeColor =
-                Color.FromArgb(45, 37, 28);
-        }
-
-        /// <summary>
-        /// Rebuilds both grids from scratch. Rows appear in the order GetAppointments and
-        /// GetToDoItems return them; nothing is sorted here.
-        /// </summary>
-        private void LoadAppointmentsFromDatabase()
-        {
-            // Both lists are compared against one captured time, so every row is judged against
-            // the same moment.
-            DateTime now = DateTime.Now;
-            DateTime warningLimit = now.AddDays(2);
-
-            // Clearing first discards the old rows along with their colour styles. Because of
-            // this, ApplyDateWarning never has to reset a row that is no longer overdue.
-            dgvAppointmentsUpcoming.Rows.Clear();
-            foreach (var appointment in _databaseManager.GetAppointments())
-            {
-                int row = dgvAppointmentsUpcoming.Rows.Add(
-                    appointment.AppointmentDateTime.ToString("MMM dd"),
-                    appointment.AppointmentDateTime.ToString("h:mm tt"),
-                    appointment.CustomerName,
-                    appointment.Subject,
-                    appointment.LocationMethod);
-                var dataRow = dgvAppointmentsUpcoming.Rows[row];
-                // The record id travels in the row Tag. SelectedTag and SelectRowByTag read it
-                // back from there.
-                dataRow.Tag = appointment.Id;
-                ApplyDateWarning(dataRow, appointment.AppointmentDateTime,
-                    now, warningLimit);
-            }
-
-            dgvToDo.Rows.Clear();
-            foreach (var item in _databaseManager.GetToDoItems())
-            {
-                // A to-do without a due date shows "—" and skips date shading, since there is no
-                // date to compare.
-                int row = dgvToDo.Rows.Add(
-                    item.DueDateTime?.ToString("MMM dd") ?? "—",
-                    item.TaskText,
-                    item.Priority,
-                    item.Status);
-                var dataRow = dgvToDo.Rows[row];
-                dataRow.Tag = item.Id;
-                if (item.DueDateTime.HasValue)
-                {
-                    ApplyDateWarning(dataRow, item.DueDateTime.Value, now,
-                        warningLimit);
-                }
-            }
-
-            // The counts come from the grid rows just added, so they always match what is
-            // displayed.
-            lblAppointmentsCount.Text =
-                $"Appointments: {dgvAppointmentsUpcoming.Rows.Count}   To-Do: {dgvToDo.Rows.Count}";
-            // Selecting the first row means Edit and Delete work right after a load without a
-            // click. SelectedTag depends on SelectedRows not being empty.
-            if (dgvAppointmentsUpcoming.Rows.Count > 0)
-            {
-                dgvAppointmentsUpcoming.Rows[0].Selected = true;
-                dgvAppointmentsUpcoming.CurrentCell =
-                    dgvAppointmentsUpcoming.Rows[0].Cells[0];
-            }
-            if (dgvToDo.Rows.Count > 0)
-            {
-                dgvToDo.Rows[0].Selected = true;
-                dgvToDo.CurrentCell =
-                    dgvToDo.Rows[0].Cells[0];
-            }
-        }
-
-        /// <summary>
-        /// Shades a row red if its due time has already passed, or yellow if it falls on or before
-        /// warningLimit. For example, with now at Monday 10:00 and the limit at Wednesday 10:00, a
-        /// Wednesday 9:00 item turns yellow and a Wednesday 11:00 item keeps the grid's default
-        /// colours.
-        /// </summary>
-        private static void ApplyDateWarning(DataGridViewRow row,
-            DateTime due, DateTime now, DateTime warningLimit)
-        {
-            if (due < now)
-            {
-                var warning = Color.FromArgb(244, 173, 173);
-                row.DefaultCellStyle.BackColor = warning;
-                // The selection colours are set to the same shade as the row, so the warning stays
-                // visible while the row is selected.
-                row.DefaultCellStyle.SelectionBackColor = warning;
-                row.DefaultCellStyle.ForeColor = Color.FromArgb(90, 18, 18);
-                row.DefaultCellStyle.SelectionForeColor =
-                    Color.FromArgb(90, 18, 18);
-            }
-            else if (due <= warningLimit)
-            {
-                var soon = Color.FromArgb(255, 236, 153);
-                row.DefaultCellStyle.BackColor = soon;
-                row.DefaultCellStyle.SelectionBackColor = soon;
-                row.DefaultCellStyle.ForeColor = Color.FromArgb(75, 58, 5);
-                row.DefaultCellStyle.SelectionForeColor =
-                    Color.FromArgb(75, 58, 5);
-            }
-        }
-
-        /// <summary>
-        /// On cancel, nothing is written. On OK, the save happens before the lookup values are
-        /// stored, and the reload happens before the reselect.
-        /// </summary>
-        private void AddAppointmentRecord()
-        {
-            using var dialog = CreateAppointmentForm(null);
-            if (dialog.ShowDialog(this) != DialogResult.OK) return;
-            long id = _databaseManager.AddAppointment(dialog.Appointment);
-            PersistAppointmentLookups(dialog.Appointment);
-            LoadAppointmentsFromDatabase();
-            // Runs after the reload, because Rows.Clear replaced every row. The new id is then
-            // found by scanning the rebuilt rows.
-            SelectRowByTag(dgvAppointmentsUpcoming, id);
-        }
-
-        private void EditSelectedAppointmentRecord()
-        {
-            long? id = SelectedTag(dgvAppointmentsUpcoming);
-            if (id is null)
-            {
-                ShowTeachingTip(btnEditAppointment,
-                    "There is no appointment selected.\r\n\r\nUse NEW APPOINTMENT or select an existing appointment first.");
-                return;
-            }
-            // A null result means the record is no longer in the database. Reloading refreshes the
-            // grid to match, and no dialog is opened.
-            var current = _databaseManager.GetAppointment(id.Value);
-            if (current is null)
-            {
-                LoadAppointmentsFromDatabase();
-                return;
-            }
-
-            using var dialog = CreateAppointmentForm(current);
-            if (dialog.ShowDialog(this) != DialogResult.OK) return;
-            _databaseManager.UpdateAppointment(dialog.Appointment);
-            PersistAppointmentLookups(dialog.Appointment);
-            LoadAppointmentsFromDatabase();
-            // Reselects using the id read before the dialog opened, so the edited row stays
-            // highlighted after the rebuild.
-            SelectRowByTag(dgvAppointmentsUpcoming, id.Value);
-        }
-
-        private void DeleteSelectedAppointmentRecord()
-        {
-            long? id = SelectedTag(dgvAppointmentsUpcoming);
-            if (id is null)
-            {
-                ShowTeachingTip(btnDeleteAppointment,
-                    "Select an appointment before DELETE.");
-                return;
-            }
-            // Button2 (No) is the default, so pressing Enter keeps the appointment.
-            if (MessageBox.Show("Delete the selected appointment?\r\n\r\nChoose No to keep it.",
-                    "Delete Appointment", MessageBoxButtons.YesNo,
-                    MessageBoxIcon.Warning,
-                    MessageBoxDefaultButton.Button2) != DialogResult.Yes)
-            {
-                return;
-            }
-            _databaseManager.DeleteAppointment(id.Value);
-            // After the reload, the first row is selected again, because the deleted row no longer
-            // exists.
-            LoadAppointmentsFromDatabase();
-        }
-
-        /// <summary>
-        /// Passing null opens the dialog for a new record; passing a record opens it for editing.
-        /// Customers, appointments, orders and the three choice lists are queried fresh each time
-        /// the dialog opens.
-        /// </summary>
-        private frmAppointmentEdit CreateAppointmentForm(
-            Models.AppointmentRecord appointment)
-        {
-            return new frmAppointmentEdit(appointment,
-                _databaseManager.GetCustomers(),
-                _databaseManager.GetAppointments(),
-                _databaseManager.GetOrders(),
-                _databaseManager.GetLookupValues("AppointmentType")
-                    .Select(v => v.ValueText),
-                _databaseManager.GetLookupValues("AppointmentMethod")
-                    .Select(v => v.ValueText),
-                _databaseManager.GetLookupValues("AppointmentStatus")
-                    .Select(v => v.ValueText));
-        }
-
-        /// <summary>
-        /// Each saved value goes to EnsureLookupValue under the same category key that
-        /// CreateAppointmentForm reads with GetLookupValues. The two sets of keys must stay
-        /// identical for saved values to reach the choice lists.
-        /// </summary>
-        private void PersistAppointmentLookups(Models.AppointmentRecord a)
-        {
-            _databaseManager.EnsureLookupValue("AppointmentType",
-                a.AppointmentType);
-            _databaseManager.EnsureLookupValue("AppointmentMethod",
-                a.LocationMethod);
-            _databaseManager.EnsureLookupValue("AppointmentStatus", a.Status);
-        }
-
-        /// <summary>
-        /// Same flow as AddAppointmentRecord, but it targets the to-do grid on the right page.
-        /// </summary>
-        private void AddToDoRecord()
-        {
-            using var dialog = CreateToDoForm(null);
-            if (dialog.ShowDialog(this) != DialogResult.OK) return;
-            long id = _databaseManager.AddToDoItem(dialog.ToDo);
-            PersistToDoLookups(dialog.ToDo);
-            LoadAppointmentsFromDatabase();
-            SelectRowByTag(dgvToDo, id);
-        }
-
-        private void EditSelectedToDoRecord()
-        {
-            long? id = SelectedTag(dgvToDo);
-            if (id is null)
-            {
-                ShowTeachingTip(btnEditToDo,
-                    "There is no to-do item selected.\r\n\r\nUse NEW TO-DO or select an existing reminder first.");
-                return;
-            }
-            // A missing record leads to a silent reload rather than an error, just as with
-            // appointments.
-            var current = _databaseManager.GetToDoItem(id.Value);
-            if (current is null)
-            {
-                LoadAppointmentsFromDatabase();
-                return;
-            }
-
-            using var dialog = CreateToDoForm(current);
-            if (dialog.ShowDialog(this) != DialogResult.OK) return;
-            _databaseManager.UpdateToDoItem(dialog.ToDo);
-            PersistToDoLookups(dialog.ToDo);
-            LoadAppointmentsFromDatabase();
-            SelectRowByTag(dgvToDo, id.Value);
-        }
-
-        private void DeleteSelectedToDoRecord()
-        {
-            long? id = SelectedTag(dgvToDo);
-            if (id is null)
-            {
-                ShowTeachingTip(btnDeleteToDo,
-                    "Select a to-do item before DELETE.");
-                return;
-            }
-            // No is the default button here as well, so an accidental Enter keeps the item.
-            if (MessageBox.Show("Delete the selected to-do item?\r\n\r\nChoose No to keep it.",
-                    "Delete To-Do", MessageBoxButtons.YesNo,
-                    MessageBoxIcon.Warning,
-                    MessageBoxDefaultButton.Button2) != DialogResult.Yes)
-            {
-                return;
-            }
-            _databaseManager.DeleteToDoItem(id.Value);
-            LoadAppointmentsFromDatabase();
-        }
-
-        /// <summary>
-        /// Supplies only the priority and status choice lists; the to-do dialog gets no customer or
-        /// order data.
-        /// </summary>
-        private frmToDoEdit CreateToDoForm(Models.ToDoItem todo)
-        {
-            return new frmToDoEdit(todo,
-                _databaseManager.GetLookupValues("ToDoPriority")
-                    .Select(v => v.ValueText),
-                _databaseManager.GetLookupValues("ToDoStatus")
-                    .Select(v => v.ValueText));
-        }
-
-        /// <summary>
-        /// The category keys must match the ones read in CreateToDoForm.
-        /// </summary>
-        private void PersistToDoLookups(Models.ToDoItem t)
-        {
-            _databaseManager.EnsureLookupValue("ToDoPriority", t.Priority);
-            _databaseManager.EnsureLookupValue("ToDoStatus", t.Status);
-        }
-
-        /// <summary>
-        /// Returns null when no row is selected or when the Tag is not a boxed long. The Id stored
-        /// in the Tag must therefore be a long for Edit and Delete to find it.
-        /// </summary>
-        private static long? SelectedTag(DataGridView grid)
-        {
-            return grid.SelectedRows.Count > 0 &&
-                    grid.SelectedRows[0].Tag is long id
-                ? id
-                : null;
-        }
-
-        /// <summary>
-        /// Does a linear scan for the matching Tag. If no row matches, it leaves the selection the
-        /// reload made.
-        /// </summary>
-        private static void SelectRowByTag(DataGridView grid, long id)
-        {
-            var row = grid.Rows.Cast<DataGridViewRow>()
-                .FirstOrDefault(r => r.Tag is long rowId && rowId == id);
-            if (row is null) return;
-            // Clears the first-row selection made by the reload before marking the target row.
-            grid.ClearSelection();
-            row.Selected = true;
-            // Setting CurrentCell also moves the grid's current row to the target, so it scrolls
-            // into view.
-            grid.CurrentCell = row.Cells[0];
-        }
-
-        /// <summary>
-        /// Every workspace control must be added through here. A control added straight to a page
-        /// would not be in _appointmentControls, and so would not be shown or hidden with the rest
-        /// of the workspace.
-        /// </summary>
-        private void AddAppointmentControl(Control parent, Control control)
-        {
-            parent.Controls.Add(control);
-            _appointmentControls.Add(control);
-        }
+        UpdateSelectedOrderDetails();
     }
 }
