@@ -226,7 +226,7 @@ namespace BusinessBook
             CustomerRecord.CustomerType = cboCustomerType.Text.Trim();
             CustomerRecord.PreferredContactMethod = cboContactMethod.Text.Trim();
             CustomerRecord.Notes = txtNotes.Text.Trim();
-            CustomerRecord.IsActive = chkActive.Checked == true;
+            CustomerRecord.IsActive = chkActive.Checked;
             DialogResult = DialogResult.OK;
             Close();
         }

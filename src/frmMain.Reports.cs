@@ -321,9 +321,9 @@ namespace BusinessBook
                     // Sales less expenses can be negative. For example, $500.00 in sales against
                     // $650.00 in expenses gives -$150.00, which is written in the current
                     // culture's negative currency format.
-                    decimal gross = sales - spend;
+                    decimal salesLessExpenses = sales - spend;
                     _currentReportRows.Add(("Gross sales", sales.ToString("C2"))); _currentReportRows.Add(("Expenses", spend.ToString("C2")));
-                    _currentReportRows.Add(("Sales less expenses", gross.ToString("C2"))); _currentReportRows.Add(("Orders", orders.Count.ToString()));
+                    _currentReportRows.Add(("Sales less expenses", salesLessExpenses.ToString("C2"))); _currentReportRows.Add(("Orders", orders.Count.ToString()));
                     _currentReportHighlights = orders.Count == 0 && expenses.Count == 0 ? "No sales or expense activity was recorded in this period." : $"Sales: {sales:C2}  •  Expenses: {spend:C2}.";
                     SetReportChart(new[] { "Sales", "Expenses" }, new[] { sales, spend }, "$");
                     break;
